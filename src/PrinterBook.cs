@@ -172,6 +172,19 @@ public class PrinterBook
         book.Finished = false;
     }
 
+    //本地数据库
+    private IDBAccessor Database
+    {
+        get { return LocalDB.Database; }
+    }
+
+    //初始化並建立Report
+    public bool tbInit(int nMethod)
+    {
+        ClearObj();
+        return RunPrintJob(nMethod);
+    }
+
     //建立Report
     internal bool RunPrintJob(int nMethod)
     {

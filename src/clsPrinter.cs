@@ -171,6 +171,7 @@ public class clsPrinter
         ESPrinterMain.Printer.DocumentName = "Excel Server Report";
         // Resetting CurPage makes the next SetPageSettings restart from PageStart.
         book.CurPage = 0;
+        ESPrinterMain.Printer.PrintController = new StandardPrintController();
         ESPrinterMain.Printer.Print();
         return true;
     }

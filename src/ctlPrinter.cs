@@ -220,7 +220,7 @@ public class ctlPrinter : UserControl, IObjectSafety
         _Printed = false;
         if (!IsDesignMode())
         {
-            Print.GetPaperInfo();
+            global::Print.GetPaperInfo();
         }
     }
 
@@ -612,7 +612,7 @@ public class ctlPrinter : UserControl, IObjectSafety
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(_TpXml);
         XmlNode node;
-        var s = new frmRun_PrintConfig();
+        var s = new ESPrinter3.frmRun_PrintConfig();
         string shapes = "";
 
         if (Options.Substring(Options.Length - 1) == "1")
@@ -681,7 +681,7 @@ public class ctlPrinter : UserControl, IObjectSafety
             if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Orientation']") != null)
             {
                 XmlElement e0 = doc.CreateElement("p");
-                e0.SetAttribute("name", "Orientation");
+                e0.SetAttribute("name", "orientation");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Orientation']").Attributes.GetNamedItem("PropValue1") != null)
                 {
                     e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Orientation']").Attributes.GetNamedItem("PropValue1").Value);
