@@ -76,21 +76,19 @@ public class frmPub_Paper : System.Windows.Forms.Form
     {
         PaperSize paperSize;
         int i = 0;
+        this.Grid.AllowUserToAddRows = false;
         this.Grid.RowCount = Print.ghPaperSize.Count;
         foreach (KeyValuePair<int, PaperSize> item in Print.ghPaperSize)
         {
             paperSize = item.Value;
             DataGridViewRow dataGridViewRow = this.Grid.Rows[i];
-            object[] objArray = new object[4];
+            object[] objArray = new object[3];
             objArray[0] = paperSize.PaperName;
             // PaperSize dimensions are in hundredths of an inch, so dividing by 100 and
             // multiplying by 2.54 gives centimetres; e.g. a width of 827 becomes 8.27 in, 21.0058
             // cm, rounded to 21.0 and shown as "21.00".
             objArray[1] = Math.Round((paperSize.Width / 100f) * 2.54f, 1).ToString("0.00");
             objArray[2] = Math.Round((paperSize.Height / 100f) * 2.54f, 1).ToString("0.00");
-            // The array holds four values, one more than the three columns added in
-            // InitGridColumns.
-            objArray[3] = paperSize.Kind;
             dataGridViewRow.SetValues(objArray);
 
             // Rows are matched to the incoming size by name only, so the first of several sizes
@@ -233,6 +231,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         // matchCount is updated after the pass, so the Up and Down handlers wrap using the count
         // from the previous search.
         this.matchCount = num2;
+        this.Grid.Invalidate();
     }
 
     private void ScrollToRow(int i)
