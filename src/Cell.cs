@@ -32,7 +32,7 @@ public class Cell
                     g.FillRectangle(brush, bounds);
             }
             if (!suppressText && !string.IsNullOrEmpty(text) && font != null)
-                DrawText(g, space.Zoom);
+                DrawText(g, space);
             DrawSide(g, borders.Top, bounds.Left, bounds.Top, bounds.Right, bounds.Top);
             DrawSide(g, borders.Bottom, bounds.Left, bounds.Bottom, bounds.Right, bounds.Bottom);
             DrawSide(g, borders.Left, bounds.Left, bounds.Top, bounds.Left, bounds.Bottom);
@@ -40,24 +40,24 @@ public class Cell
         }
     }
 
-    void DrawText(Graphics g, float zoom)
+    void DrawText(Graphics g, PointSpace space)
     {
         string s = new string(' ', Math.Max(leadingSpaces, 0)) + text;
         // The font size is already zoomed; in these units it is the size before the zoom.
-        float size = font.SizeInPoints / zoom;
+        float size = font.SizeInPoints / space.Zoom;
         using (StringFormat format = stringFormat == null ? new StringFormat() : (StringFormat)stringFormat.Clone())
         using (Brush brush = new SolidBrush(foreColor))
         {
             if (!wrapText) format.FormatFlags |= StringFormatFlags.NoWrap;
             if (shrinkToFit)
             {
-                using (Font f = new Font(font.FontFamily, size, font.Style, GraphicsUnit.Pixel))
+                using (Font f = new Font(font.FontFamily, size, font.Style, space.FontUnit))
                 {
                     float width = g.MeasureString(s, f).Width;
                     if (width > bounds.Width && width > 0) size = size * bounds.Width / width;
                 }
             }
-            using (Font f = new Font(font.FontFamily, size, font.Style, GraphicsUnit.Pixel))
+            using (Font f = new Font(font.FontFamily, size, font.Style, space.FontUnit))
             {
                 bool turned = Math.Abs(rotation) % 180 == 90;
                 float w = turned ? bounds.Height : bounds.Width;
@@ -89,9 +89,10 @@ public class Cell
 }
 
 /// <summary>
-/// Draws in points through a world transform in pixels: libgdiplus ignores PageScale and misplaces
-/// text in rectangles under PageUnit.Point. The Graphics' unit, scale and transform come back on
-/// Dispose.
+/// Draws in points, scaled by a world transform: libgdiplus ignores PageScale. The preview draws
+/// on bitmaps, where libgdiplus misplaces text under PageUnit.Point, so it gets pixels; the printer
+/// lays text out in points whatever the unit, so it gets points. Dispose puts back the Graphics'
+/// unit, scale and transform.
 /// </summary>
 internal sealed class PointSpace : IDisposable
 {
@@ -100,6 +101,7 @@ internal sealed class PointSpace : IDisposable
     readonly float scale;
     readonly Matrix transform;
     public readonly float Zoom;
+    public readonly GraphicsUnit FontUnit;
 
     public PointSpace(Graphics g, bool zoomed)
     {
@@ -108,9 +110,16 @@ internal sealed class PointSpace : IDisposable
         scale = g.PageScale;
         transform = g.Transform;
         Zoom = zoomed ? scale : 1f;
-        g.PageUnit = GraphicsUnit.Pixel;
+        float k = Zoom;
+        FontUnit = GraphicsUnit.Point;
+        if (ESPrinterMain.Printer.PrintController.IsPreview)
+        {
+            FontUnit = GraphicsUnit.Pixel;
+            k *= g.DpiY / 72f;
+        }
+        g.PageUnit = FontUnit;
         g.PageScale = 1;
-        g.ScaleTransform(g.DpiY / 72f * Zoom, g.DpiY / 72f * Zoom);
+        g.ScaleTransform(k, k);
     }
 
     public void Dispose()
