@@ -91,7 +91,7 @@ public class JobTests
             h.Show();
             List<bool> pages = new List<bool>();
             PrintPageEventHandler count = (s, e) => pages.Add(ESPrinterMain.Printer.PrintController is StandardPrintController);
-            string pdfs = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            string pdfs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
             DateTime before = DateTime.Now;
             ESPrinterMain.Printer.PrintPage += count;
             h.Get<ToolStripButton>("btnPrint").PerformClick();
