@@ -249,10 +249,14 @@ namespace CLDBCommon
             foreach (SortedDictionary<int, cESParams.Param> row in rec.Rows)
             {
                 List<string> names = new List<string>();
+                List<string> marks = new List<string>();
                 foreach (cESParams.Param p in row.Values)
+                {
                     names.Add("\"" + p.Name.Replace("\"", "\"\"") + "\"");
+                    marks.Add("?");
+                }
                 string sql = "insert into \"" + table.Replace("\"", "\"\"") + "\"(" + string.Join(",", names) + ")values("
-                    + string.Join(",", new string[names.Count]).Replace(",", "?,") + "?)";
+                    + string.Join(",", marks) + ")";
                 cESParams one = new cESParams();
                 one.Rows.Add(row);
                 ExecSql(ref sql, one);
