@@ -32,8 +32,8 @@ public static class ResourceControl
     //Tag 为表中编号的控件（含子控件）取表中文字
     public static void LoadResStrings(Control form, bool children)
     {
-        string text = form.Tag as string;
-        if (!string.IsNullOrEmpty(text)) text = LoadResString(text, null);
+        string id = form.Tag as string;
+        string text = string.IsNullOrEmpty(id) ? null : LoadResString(id, null);
         if (text != null) form.Text = text;
         if (!children) return;
         foreach (Control c in form.Controls)
