@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -62,6 +63,16 @@ class Host : IDisposable
             Application.DoEvents();
             System.Threading.Thread.Sleep(10);
         }
+    }
+
+    // Renders the Options' page range through the control's own PrintDocument onto bitmaps.
+    public PreviewPageInfo[] Render()
+    {
+        Get<clsPrinter>("Print").ResetCurPage();
+        PreviewPrintController preview = new PreviewPrintController();
+        ESPrinterMain.Printer.PrintController = preview;
+        ESPrinterMain.Printer.Print();
+        return preview.GetPreviewPageInfo();
     }
 
     public T Get<T>(string field)

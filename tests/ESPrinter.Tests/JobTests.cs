@@ -25,11 +25,7 @@ public class JobTests
             Assert.Equal(new[] { "1", "2" }, Host.Query("select p from cell_all where sh = 1 and txt = '金额' order by p"));
             Assert.Contains("第 2 页 共 3 页", Host.Query("select txt from cell_all where p = 2"));
 
-            h.Get<clsPrinter>("Print").ResetCurPage();
-            PreviewPrintController preview = new PreviewPrintController();
-            ESPrinterMain.Printer.PrintController = preview;
-            ESPrinterMain.Printer.Print();
-            Bitmap page = (Bitmap)preview.GetPreviewPageInfo()[0].Image;
+            Bitmap page = (Bitmap)h.Render()[0].Image;
             float k;
             using (Graphics g = Graphics.FromImage(page)) k = g.DpiY / 72f;
             // The title cell: left 36, top 36, 470 x 30 points, light blue fill, navy medium border.

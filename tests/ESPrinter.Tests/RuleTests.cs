@@ -1,5 +1,4 @@
 using System;
-using System.Drawing.Printing;
 using Xunit;
 
 // The rules that the jobs rest on, each through KickOff on the sample report with one change.
@@ -128,11 +127,7 @@ public class RuleTests
     {
         using (Host h = new Host(options))
         {
-            h.Get<clsPrinter>("Print").ResetCurPage();
-            PreviewPrintController preview = new PreviewPrintController();
-            ESPrinterMain.Printer.PrintController = preview;
-            ESPrinterMain.Printer.Print();
-            Assert.Equal(pages, preview.GetPreviewPageInfo().Length);
+            Assert.Equal(pages, h.Render().Length);
         }
     }
 
