@@ -118,7 +118,7 @@ public static class ESPrinterMain
             return "";
         // Reorders the first four space-separated parts to third, first, fourth, then second.
         // Parts after the fourth are dropped.
-        return borderIds[2] + " " + borderIds[0] + " " + borderIds[3] + borderIds[1];
+        return borderIds[2] + " " + borderIds[0] + " " + borderIds[3] + " " + borderIds[1];
     }
     /// <summary>
     /// alignmentstr must not be null, and unless it is blank it needs at least two comma-separated
@@ -274,7 +274,7 @@ public static class ESPrinterMain
     static double Um100ToPoint(double um100ToPoint)
     {
         // The value is in hundredths of a millimetre, so 1000 gives 10 mm = 1 cm = 28.35 points.
-        return CmToPoint(um100ToPoint * 0.01);
+        return CmToPoint(um100ToPoint * 0.001);
     }
     public static Color RGB(int color)
     {

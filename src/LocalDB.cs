@@ -1407,7 +1407,7 @@ public static class LocalDB
                     // start after the two-character prefix.
                     if (mergedId > 0)
                     {
-                        vUpdSql = "update _cell set styleId ='{0}' where fId = '{1}' and sh = '{2}' and r1 = '{3}' and c1 = '{4}' and _cell.styleId <> '{5}'";
+                        vUpdSql = "update _cell set styleId ='{0}' where fId = '{1}' and sh = '{2}' and r1 = '{3}' and c1 = '{4}' and (_cell.styleId is null or _cell.styleId <> '{5}')";
                         vUpdSql = string.Format(vUpdSql, mergedId, vf, s, vr1, vc1, mergedId);
                         fDba.ExecSql(ref vUpdSql);
                     }
@@ -1737,9 +1737,8 @@ public static class LocalDB
             vPar.SetDouble(7, "", double.Parse(vNode.GetAttribute("Height")));
             vPar.SetInt(8, "", int.Parse(vNode.GetAttribute("Zorder")));
             vPar.SetInt(9, "", int.Parse(vNode.GetAttribute("HANDLE")));
-            // src is set only when the node has a child element named src. The value is still read
-            // from the node's own src attribute.
-            if (vNode.GetElementsByTagName("src").Count > 0)
+            // src is set only when the node has a src attribute.
+            if (vNode.HasAttribute("src"))
             {
                 vPar.SetText(10, "", vNode.GetAttribute("src"));
             }

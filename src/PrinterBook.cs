@@ -457,9 +457,11 @@ public class PrinterBook
             string empty1 = "";
             string empty2 = "";
 
-            int k, tmpSTRow, tmpINRow;
-            tmpSTRow = r1;
-            tmpINRow = r1;
+            int k, tmpSTRow, tmpINRow, jStart, jEnd;
+            jStart = (tFlag == 2) ? r1 : c1;
+            jEnd = (tFlag == 2) ? r2 : c2;
+            tmpSTRow = jStart;
+            tmpINRow = jStart;
             k = 0;
 
             string f1, f2, tmpF1;
@@ -470,7 +472,7 @@ public class PrinterBook
             int i, fixedPos;
             i = 0;
             fixedPos = (tFlag == 2) ? c1 : r1;
-            for (int j = r1; j <= r2; j++)
+            for (int j = jStart; j <= jEnd; j++)
             {
                 bool lastNeedMerge = false;
 
@@ -500,7 +502,7 @@ public class PrinterBook
                 if ((end1 == empty1) && (end2 == empty2))
                 {
                     tmpINRow = j;
-                    if ((j == r2) && (tmpINRow > tmpSTRow) && (empty1.Length > 0))
+                    if ((j == jEnd) && (tmpINRow > tmpSTRow) && (empty1.Length > 0))
                     {
                         lastNeedMerge = true;
                         k = tmpSTRow;
@@ -1126,7 +1128,7 @@ public class PrinterBook
                     }
                 }
                 lineArt = false;
-                if (spSheet.ContainsKey(ESPrinterMain.gaPropName[(int)propName.Bottom]))
+                if (spSheet.ContainsKey(ESPrinterMain.gaPropName[(int)propName.Bottom]) && spSheet.ContainsKey(ESPrinterMain.gaPropName[(int)propName.OverPrint]))
                 {
                     if (spSheet[ESPrinterMain.gaPropName[(int)propName.OverPrint]] != "")
                     {
@@ -1269,17 +1271,25 @@ public class PrinterBook
         {
             nTotalRows = rsRow.get_fieldsInt(0);
         }
+        // nPage counts across all sheets; nSheetPage is the page within this sheet, one more than
+        // the sheet's pages already in __row.
+        int nSheetPage;
+        lp.SetInt(0, "", nSheet);
+        using(IESRecordset rsRow = Database.ExecQuery("select count(distinct p) + 1 from __row where sh = ?", lp))
+        {
+            nSheetPage = rsRow.get_fieldsInt(0);
+        }
         // "1000000" stands for "no forced break": no row number reaches it, so only the height
-        // test can end the page. HPageBreaks is a comma list indexed by the running page number
-        // nPage, which counts across all sheets.
+        // test can end the page. HPageBreaks is a comma list of the sheet's rows indexed by the
+        // page within the sheet.
         string curPageHeightStr = "1000000";
         if (ESPrinterMain.ghSheets[nSheet].ContainsKey("HPageBreaks"))
 	    {
 		    curPageHeightStr = ESPrinterMain.ghSheets[nSheet]["HPageBreaks"];
             string[] breaks = curPageHeightStr.Split(',');
-            if (nPage - 1 < breaks.Length)
+            if (nSheetPage - 1 < breaks.Length)
             {
-                curPageHeightStr = breaks[nPage - 1];
+                curPageHeightStr = breaks[nSheetPage - 1];
             }
             else
             {
@@ -1300,7 +1310,7 @@ public class PrinterBook
         if (zoomAdjust)
         {
             lp.Clear();
-            if (nPage == 1)
+            if (nSheetPage == 1)
             {
                 cs = "select sum(height) from _row where sh = ? and (section in (?,?,?))";
                 lp.SetInt(0, "", nSheet);
@@ -1318,11 +1328,11 @@ public class PrinterBook
             }
             using(IESRecordset rsRow = Database.ExecQuery(cs, lp))
             {
-                rHeight = rHeight - rsRow.get_fieldsInt(0);
+                rHeight = rHeight - rsRow.get_fieldsDouble(0);
             }
         }
 
-        if (nPage == 1)
+        if (nSheetPage == 1)
         {
             lp.Clear();
             cs = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where sh = ? and section = ?";
@@ -1757,8 +1767,25 @@ public class PrinterBook
         RectangleF frame = new RectangleF(
             new PointF((float)(rateLeft * bmp.Width), (float)(rateTop * bmp.Height)),
             new SizeF((float)(rateWidth * bmp.Width), (float)(rateHeight * bmp.Height)));
-        Metafile mf = new Metafile(new IntPtr(hBitmap), frame, MetafileFrameUnit.GdiCompatible);
-        return ((Metafile)mf.Clone()).GetHenhmetafile().ToInt32();
+        // The metafile is recorded against the screen's device context, and the frame part of the
+        // bitmap is drawn into it.
+        RectangleF part = new RectangleF(0, 0, frame.Width, frame.Height);
+        Metafile mf;
+        using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+        {
+            IntPtr hdc = screen.GetHdc();
+            mf = new Metafile(hdc, part, MetafileFrameUnit.Pixel);
+            screen.ReleaseHdc(hdc);
+        }
+        using (Graphics g = Graphics.FromImage(mf))
+        {
+            g.DrawImage(bmp, part, frame, GraphicsUnit.Pixel);
+        }
+        bmp.Dispose();
+        using (mf)
+        {
+            return mf.GetHenhmetafile().ToInt32();
+        }
     }
 
     //增加屬性水印

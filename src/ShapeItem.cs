@@ -111,9 +111,9 @@ internal class ShapeItem
         if (this.ShapeType != 0)
         {
             RectangleF target = new RectangleF(this.Left, this.Top, this.Width, this.Height);
-            // The true argument lets the Metafile take ownership of the handle, so disposing it
-            // also deletes the handle. Drawing the same handle again after this fails.
-            _meta = new Metafile(new IntPtr(Handle), true);
+            // The false argument leaves the handle with its owner, so disposing the Metafile keeps
+            // it valid for the next draw of the same shape (preview, then print).
+            _meta = new Metafile(new IntPtr(Handle), false);
 
             g.DrawImage(_meta, target);
             _meta.Dispose();
@@ -122,10 +122,12 @@ internal class ShapeItem
         {
             // FromHbitmap copies the bitmap, so the handle stays valid after the call.
             // MakeTransparent clears the colour of the bottom-left pixel across the whole image.
-            Bitmap bitmap = System.Drawing.Image.FromHbitmap(new IntPtr(Handle));
-            bitmap.MakeTransparent();
-            if (bitmap != null)
-                g.DrawImage(bitmap, new RectangleF(new PointF(this.Left, this.Top), new SizeF(this.Width, this.Height)));
+            using (Bitmap bitmap = System.Drawing.Image.FromHbitmap(new IntPtr(Handle)))
+            {
+                bitmap.MakeTransparent();
+                if (bitmap != null)
+                    g.DrawImage(bitmap, new RectangleF(new PointF(this.Left, this.Top), new SizeF(this.Width, this.Height)));
+            }
         }
     }
 }

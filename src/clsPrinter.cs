@@ -186,7 +186,7 @@ public class clsPrinter
     /// <summary>
     /// An unknown font id falls back to ESPrinterMain.FontName at size 10, and that fallback is not
     /// zoomed. A stored size of 0 also means 10. Stored sizes are scaled and truncated, e.g. 11 at
-    /// zoom 0.75 gives 8.
+    /// zoom 0.75 gives 8, but never below 1.
     /// </summary>
     public bool GetFont(int id, out Font font, float zoom)
     {
@@ -210,7 +210,7 @@ public class clsPrinter
                 if (rsFont.get_fieldsInt("size") == 0) size = 10;
                 else size = rsFont.get_fieldsInt("size");
 
-                size = (int)(size * zoom);
+                size = Math.Max(1, (int)(size * zoom));
 
                 font = new Font(name, size, style);
             }
@@ -363,6 +363,7 @@ public class clsPrinter
                 w.ImgWidth = rs.get_fieldsInt("ImgWidth");
                 w.ImgHeight = rs.get_fieldsInt("ImgHeight");
                 w.Create(e.Graphics);
+                if (w.Image != null) w.Image.Dispose();
             }
         }
     }

@@ -527,8 +527,9 @@ public class ctlPrinter : UserControl, IObjectSafety
         {
             _Printed = true;
             _PrintTime = DateTime.Now;
+            return true;
         }
-        return true;
+        return false;
     }
     private void btnPrint_Click(object sender, EventArgs e)
     {
@@ -615,7 +616,7 @@ public class ctlPrinter : UserControl, IObjectSafety
         var s = new ESPrinter3.frmRun_PrintConfig();
         string shapes = "";
 
-        if (Options.Substring(Options.Length - 1) == "1")
+        if (Options.EndsWith("1"))
         {
             node = doc.DocumentElement.SelectSingleNode("WebContent/bk/sh");
             if (node != null) shapes = ((XmlElement)node).GetAttribute("i") + "," + ((XmlElement)node).GetAttribute("n");
@@ -662,11 +663,11 @@ public class ctlPrinter : UserControl, IObjectSafety
                 s1.AppendChild(e0);
                 e0 = doc.CreateElement("p");
                 e0.SetAttribute("name", "papersize");
-                if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperSize']").Attributes.GetNamedItem("PropValue1") != null)
+                if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperSize']")?.Attributes.GetNamedItem("PropValue1") != null)
                 {
                     e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperSize']").Attributes.GetNamedItem("PropValue1").Value);
+                    s1.AppendChild(e0);
                 }
-                s1.AppendChild(e0);
             }
             if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Margin']") != null)
             {
@@ -771,7 +772,8 @@ public class ctlPrinter : UserControl, IObjectSafety
 
     public void GetInterfaceSafetyOptions(int riid, out int pdwSupportedOptions, out int pdwEnabledOptions)
     {
-        pdwEnabledOptions = 2;
+        // Safe for the host page's script (INTERFACESAFE_FOR_UNTRUSTED_CALLER) only, not for untrusted data.
+        pdwEnabledOptions = 1;
         pdwSupportedOptions = 1;
     }
 
@@ -783,26 +785,26 @@ public class ctlPrinter : UserControl, IObjectSafety
     {
         string str = "";
         str = RootPath + "\\PrinterBook.db";
-        SqliteCopyData(LocalDB.Database, str);
-        MessageBox.Show(str + " 已导出");
+        if (SqliteCopyData(LocalDB.Database, str))
+            MessageBox.Show(str + " 已导出");
     }
     /// <summary>
     /// ofd only string file pathname. accept specail only .db
     /// </summary>
-    private void SqliteCopyData(CLDBCommon.IDBAccessor d1, string pathname)
+    private bool SqliteCopyData(CLDBCommon.IDBAccessor d1, string pathname)
     {
         if (File.Exists(pathname)) File.Delete(pathname);
 
         CLDBCommon.cDBAccessorCreator c = new CLDBCommon.cDBAccessorCreator();
         var ds2 = c.CreateAccessor_Local("dump", pathname);
 
-        SqliteCopyData(d1, ds2);
+        return SqliteCopyData(d1, ds2);
     }
 
     /// <summary>
     /// Exectuion DB Information.
     /// </summary>
-    private void SqliteCopyData(CLDBCommon.IDBAccessor d1, CLDBCommon.IDBAccessor d2)
+    private bool SqliteCopyData(CLDBCommon.IDBAccessor d1, CLDBCommon.IDBAccessor d2)
     {
         //When creating database, the table and view can be inspected getting by using sqlite_master table.
 
@@ -817,7 +819,7 @@ public class ctlPrinter : UserControl, IObjectSafety
             CLDBCommon.cESParams rec;
             using (var dt1 = d1.ExecQuery(strsql))
             {
-                if (dt1.eof) return;
+                if (dt1.eof) return true;
 
                 transStart = d2.BeginTrans();
                 while (!dt1.eof)
@@ -850,7 +852,7 @@ public class ctlPrinter : UserControl, IObjectSafety
                             {
                                 for (int j = 0; j < fieldsCount; j++)
                                 {
-                                    if (dt2.get_fields(j) == null || string.IsNullOrEmpty(dt2.get_fields(j).ToString()))
+                                    if (dt2.get_fields(j) == null)
                                     {
                                         rec.SetNull(j, dt2.get_fieldName(j), dt2.get_fieldType(j));
                                     }
@@ -883,6 +885,7 @@ public class ctlPrinter : UserControl, IObjectSafety
             {
                 d2.CommitTrans();
             }
+            return true;
         }
         catch (Exception ex)
         {
@@ -891,6 +894,7 @@ public class ctlPrinter : UserControl, IObjectSafety
             {
                 d2.RollbackTrans();
             }
+            return false;
         }
     }
 

@@ -178,6 +178,8 @@ public class frmPub_Paper : System.Windows.Forms.Form
 
     private void SearchBox_TextChanged(object d, System.EventArgs e)
     {
+        // A new query starts again at its first match.
+        this.currentMatch = 1;
         this.HighlightMatches();
         this.UpdateSearchStatus();
     }

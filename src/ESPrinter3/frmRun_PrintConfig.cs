@@ -60,6 +60,7 @@ namespace ESPrinter3
         private string strProp = "";
 
         private Dictionary<string, string> shs = new Dictionary<string, string>();
+        private List<XmlNode> sheetNodes = new List<XmlNode>();      //cboSheet 各项对应的 Sheet 节点
 
         public frmRun_PrintConfig()
         {
@@ -124,6 +125,7 @@ namespace ESPrinter3
 
             //工作簿名称
             cboSheet.Items.Clear();
+            sheetNodes.Clear();
             shs.Clear();
             string[] strShs = strProp.Split(',');
             // Sheet pairs come as "key,name,key,name"; a trailing key with no name is skipped
@@ -133,14 +135,14 @@ namespace ESPrinter3
             {
                 shs.Add(strShs[i], strShs[i + 1]);
             }
-            // Only child nodes whose "sh" key appears in the caller's list are added. Every other
-            // handler reads CurrElement.ChildNodes[cboSheet.SelectedIndex], so combo index and
-            // child index line up only when every child is listed, in the same order.
+            // Only child nodes whose "sh" key appears in the caller's list are added, and each
+            // combo item's node is kept in sheetNodes at the same index for the other handlers.
             for (int i = 0; i < CurrElement.ChildNodes.Count; i++)
             {
                 if (CurrElement.ChildNodes[i].Attributes.GetNamedItem("sh") != null && shs.ContainsKey(CurrElement.ChildNodes[i].Attributes.GetNamedItem("sh").Value))
                 {
                     cboSheet.Items.Add(shs[CurrElement.ChildNodes[i].Attributes.GetNamedItem("sh").Value]);
+                    sheetNodes.Add(CurrElement.ChildNodes[i]);
                 }
             }
             if (cboSheet.Items.Count > 0)
@@ -152,7 +154,7 @@ namespace ESPrinter3
         private void cboSheet_SelectedIndexChanged(object sender, EventArgs e)
         {
             //加载当前说明书
-            XmlNode CurrPORT = CurrElement.ChildNodes[cboSheet.SelectedIndex];
+            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
             //打印方向
             XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Orientation']");
             XmlElement mxElement;
@@ -326,7 +328,7 @@ namespace ESPrinter3
         private void optVOrientation_Click(object sender, EventArgs e)
         {
             //加载当前说明书
-            XmlNode CurrPORT = CurrElement.ChildNodes[cboSheet.SelectedIndex];
+            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
             //打印方向
             XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Orientation']");
             XmlElement mxElement;
@@ -358,7 +360,7 @@ namespace ESPrinter3
 
             //加载当前说明书
 
-            XmlNode CurrPORT = CurrElement.ChildNodes[cboSheet.SelectedIndex];
+            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
 
             XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Margin']");
             XmlElement mxElement;
@@ -391,7 +393,7 @@ namespace ESPrinter3
         {
             //加载当前说明书
 
-            XmlNode CurrPORT = CurrElement.ChildNodes[cboSheet.SelectedIndex];
+            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
 
             XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='IgnoreColor']");
             XmlElement mxElement;
@@ -437,7 +439,7 @@ namespace ESPrinter3
                 txtPaperHeight.Text = Math.Round((double)(mPS.Height / 100f * 2.54f), 1).ToString("0.00");
 
                 //加载当前说明书
-                XmlNode CurrPORT = CurrElement.ChildNodes[cboSheet.SelectedIndex];
+                XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
                 //纸张
                 if (Set_PaperProp(CurrPORT, "PaperName", txtPaperSize.Text))
                 {
@@ -504,7 +506,7 @@ namespace ESPrinter3
 
         private void Set_Zoom()
         {
-            XmlNode CurrPORT = CurrElement.ChildNodes[cboSheet.SelectedIndex];
+            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
 
             XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Zoom']");
             XmlElement mxElement;
@@ -543,7 +545,7 @@ namespace ESPrinter3
                     mxElement.SetAttribute("PropName", "FitToPagesWide");
                     mxElement.SetAttribute("PropValue1", (string.IsNullOrEmpty(txtFitToPagesWide.Text.ToString()) ? "0" : txtFitToPagesWide.Text.ToString()));
                     mxElement.SetAttribute("PropValue2", "");
-                    mxElement.SetAttribute("Display", "");
+                    mxElement.SetAttribute("DisplayValue", "");
                     CurrPORT.AppendChild(mxElement);
                 }
 

@@ -24,6 +24,9 @@ public class JobTests
             Assert.Equal(new[] { "2" }, Host.Query("select p from cell_all where txt = '680.00'"));
             Assert.Equal(new[] { "1", "2" }, Host.Query("select p from cell_all where sh = 1 and txt = '金额' order by p"));
             Assert.Contains("第 2 页 共 3 页", Host.Query("select txt from cell_all where p = 2"));
+            int supported, enabled;
+            h.Printer.GetInterfaceSafetyOptions(0, out supported, out enabled);
+            Assert.Equal(0, enabled & 2); // not safe for untrusted data
 
             Bitmap page = (Bitmap)h.Render()[0].Image;
             float k;
@@ -137,7 +140,9 @@ public class JobTests
     [Fact]
     public void SettingsDialogSavesPrintXmlAndTheNextKickOffAppliesIt()
     {
-        using (Host h = new Host())
+        // PropXml's first sheet is one the dialog does not list: sheet 3, with a paper name and no paper size.
+        string sheet3 = "<Sheet sh=\"3\"><Prop PropType=\"0\" PropName=\"PaperName\" PropValue1=\"A4\" PropValue2=\"\" DisplayValue=\"\"/></Sheet>";
+        using (Host h = new Host(edit: (n, x) => n == "PropXml.xml" ? x.Replace("<Sheet sh=\"1\">", sheet3 + "<Sheet sh=\"1\">") : x))
         {
             h.Show();
             Host.OnDialog<ESPrinter3.frmRun_PrintConfig>(f =>
@@ -193,6 +198,8 @@ public class JobTests
                 status.Add(result.Text);
                 up.PerformClick();
                 status.Add(result.Text);
+                search.Text = "a4";
+                status.Add(result.Text);
                 search.Text = "zz";
                 status.Add(result.Text);
                 upEnabled = up.Enabled;
@@ -203,7 +210,7 @@ public class JobTests
             Assert.Equal(DialogResult.OK, new frmPub_Paper().ShowAndReturn(ref paper));
             Assert.Equal("Legal", paper.PaperName);
             Assert.Equal(new[] { "A4 21.00 29.70", "A5 14.80 21.00", "Legal 21.60 35.60", "Letter 21.60 27.90" }, rows.OrderBy(r => r));
-            Assert.Equal(new[] { "第 1 条，共 2 条", "第 2 条，共 2 条", "第 1 条，共 2 条", "第 2 条，共 2 条", "没有找到相关记录" }, status);
+            Assert.Equal(new[] { "第 1 条，共 2 条", "第 2 条，共 2 条", "第 1 条，共 2 条", "第 2 条，共 2 条", "第 1 条，共 1 条", "没有找到相关记录" }, status);
             Assert.Equal(Color.Orange, current);
             Assert.False(upEnabled);
 
@@ -228,11 +235,12 @@ public class JobTests
     public void PicturesArePlacedOnTheirPage()
     {
         // Drawing needs a GDI handle that 64-bit Mono cannot keep; the placement is checked.
-        string shape = "<shapes><p Sheet=\"1\" TopLeftCellRow=\"5\" TopLeftCellCol=\"2\" BottomRightCellRow=\"8\" Top=\"3\" Left=\"4\" Width=\"50\" Height=\"60\" Zorder=\"1\" HANDLE=\"7\"/></shapes>";
+        string shape = "<shapes><p Sheet=\"1\" TopLeftCellRow=\"5\" TopLeftCellCol=\"2\" BottomRightCellRow=\"8\" Top=\"3\" Left=\"4\" Width=\"50\" Height=\"60\" Zorder=\"1\" HANDLE=\"7\" src=\"chart/a.png\"/></shapes>";
         using (Host h = new Host(edit: (n, x) => n == "ShapeXml.xml" ? shape : x))
         {
             // Row 5 starts at 36 + 30 + 20 + 20 + 20 = 126 and column 2 at 36 + 90 = 126 points.
             Assert.Equal(new[] { "1,129.0,130.0,7" }, Host.Query("select page || ',' || top || ',' || left || ',' || handle from __shape"));
+            Assert.Equal(new[] { "chart/a.png" }, Host.Query("select src from _Shape"));
         }
     }
 }

@@ -22,6 +22,11 @@ public class RuleTests
         return Edit("PropXml.xml", "<Sheet sh=\"1\">", "<Sheet sh=\"1\">" + prop);
     }
 
+    static Func<string, string, string> Both(Func<string, string, string> first, Func<string, string, string> second)
+    {
+        return (n, x) => second(n, first(n, x));
+    }
+
     static string One(string sql)
     {
         return Assert.Single(Host.Query(sql));
@@ -34,6 +39,23 @@ public class RuleTests
         {
             Assert.Equal("19", One("select max(r) from __row where p = 1"));
             Assert.Equal("20", One("select min(r) from __row where p = 2 and r > 3"));
+        }
+    }
+
+    [Fact]
+    public void ALaterSheetKeepsItsReportHeaderAndItsOwnPageBreaks()
+    {
+        // Sheet 2 starts on page 3: row 1 is its report header, row 2 its page header, row 6 its
+        // page footer (with no Overprint property), and its break list starts its page 2 at row 4.
+        string prop = "<Prop PropType=\"0\" PropName=\"PageHeader\" PropValue1=\"\" PropValue2=\"\" DisplayValue=\"\" r1=\"2\" r2=\"2\"/>"
+            + "<Prop PropType=\"0\" PropName=\"PageFooter\" PropValue1=\"\" PropValue2=\"\" DisplayValue=\"\" r1=\"6\" r2=\"6\"/><PageBreaks HPageBreaks=\"4\"/>";
+        using (new Host(edit: Edit("PropXml.xml", "<Sheet sh=\"2\">", "<Sheet sh=\"2\">" + prop)))
+        {
+            Assert.Equal(4, Host.Pages);
+            Assert.Equal(new[] { "3" }, Host.Query("select p from cell_all where txt = '部门汇总'"));
+            Assert.Equal(new[] { "3", "4" }, Host.Query("select p from cell_all where txt = '人数' order by p"));
+            Assert.Equal(new[] { "3", "4" }, Host.Query("select p from cell_all where txt = '10,065.00' order by p"));
+            Assert.Equal("4", One("select min(r) from __row where p = 4 and r > 2"));
         }
     }
 
@@ -84,6 +106,28 @@ public class RuleTests
         {
             Assert.Equal(new[] { "4-15", "16-30", "31-38", "39-53" }, Host.Query("select r1 || '-' || r2 from _cell where sh = 1 and fid = 11 order by r1"));
             Assert.Equal("2,38,1", One("select p || ',' || r || ',' || c from __cell where isCopy = 1"));
+        }
+        // A by-column template: three records with equal values in row 7 of sheet 2 merge into one cell.
+        string template = "<t i=\"2\" n=\"x\" s=\"3\" sh=\"2\" r1=\"7\" c1=\"1\" r2=\"7\" c2=\"3\">"
+            + "<f i=\"21\" n=\"a\" hm=\"0\" r1=\"7\" c1=\"1\" r2=\"7\" c2=\"3\" bt=\"1\" merge=\"1\" mergeDependFld=\"0\"/></t>";
+        string record = "<f i=\"21\" bt=\"1\" v=\"A\" txt=\"A\"/>";
+        string records = "<t i=\"2\"><r n=\"1\">" + record + "</r><r n=\"2\">" + record + "</r><r n=\"3\">" + record + "</r></t>";
+        using (new Host(edit: Both(Edit("TpXml.xml", "</ts>", template + "</ts>"), Edit("RcXml.xml", "</rc>", records + "</rc>"))))
+        {
+            Assert.Equal("1-3", One("select c1 || '-' || c2 from _cell where fId = 21"));
+        }
+    }
+
+    [Fact]
+    public void ACapturedStyleAppliesToAFieldCellWithoutOne()
+    {
+        // No style lists field 14 any more; the captured cell gives row 4's amount style xl5.
+        Func<string, string, string> edit = Both(Edit("TpXml.xml", " flds=\"14\"", ""),
+            Edit("TpXml.xml", "<sh i=\"1\">", "<sh i=\"1\"><c r1=\"4\" c1=\"4\" inf=\"14\" xl=\"xl5\"/>"));
+        using (new Host(edit: edit))
+        {
+            Assert.Equal("5", One("select styleId from _cell where sh = 1 and r1 = 4 and c1 = 4"));
+            Assert.Equal("null", One("select ifnull(styleId, 'null') from _cell where sh = 1 and r1 = 5 and c1 = 4"));
         }
     }
 
@@ -148,6 +192,7 @@ public class RuleTests
         Pubfunc.f_mergeSet("3,1", ref set, ',');
         Pubfunc.f_mergeSet("1,11", ref set, ',');
         Assert.Equal("3,1,11", set);
+        Assert.Equal("3 1 4 2", ESPrinterMain.BorderIDTans("1 2 3 4"));
     }
 
     [Fact]
