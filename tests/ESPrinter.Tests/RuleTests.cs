@@ -65,7 +65,7 @@ public class RuleTests
     public void ZoomAndFitToPagesPutSheetOneOnOnePage(string zoom, string fit, string applied)
     {
         Func<string, string, string> edit = Edit("PropXml.xml", "PropName=\"Zoom\" PropValue1=\"100\"", "PropName=\"Zoom\" PropValue1=\"" + zoom + "\"");
-        using (new Host(edit: (n, x) => Sheet1Prop(fit)(n, edit(n, x))))
+        using (new Host(edit: Both(edit, Sheet1Prop(fit))))
         {
             Assert.Equal(applied, ESPrinterMain.ghSheets[1]["Zoom"]);
             Assert.Equal(2, Host.Pages);
