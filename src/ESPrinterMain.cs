@@ -43,18 +43,15 @@ public static class ESPrinterMain
     //线形映射
     public static void LineStyleMapping(string lineStyle, ref int style, ref string compoundarray)
     {
-        int x;
-        // Text that is not an integer gives no dash pattern. This check also keeps the int.Parse
-        // below from throwing.
-        if (!int.TryParse(lineStyle, out x))
+        int styleNo;
+        // Text that is not an integer gives no dash pattern.
+        if (!int.TryParse(lineStyle, out styleNo))
         {
             style = cstPatternNone;//整数外的类型处理为无边线
             return;
 
         }
-        // The low byte of the integer becomes the red channel and the third byte becomes blue, so
-        // 0x0000FF gives a Color with R=255, G=0, B=0.
-        XlLineStyle xlLineStyle = (XlLineStyle)(int.Parse(lineStyle));
+        XlLineStyle xlLineStyle = (XlLineStyle)styleNo;
         switch (xlLineStyle)
         {
             case XlLineStyle.xlContinuous:
@@ -107,7 +104,7 @@ public static class ESPrinterMain
         }
     }
     //个体边线合成
-    public static string BorderIDTans(string borderId)
+    public static string BorderIDTrans(string borderId)
     {
         borderId = borderId.Trim();
         if (string.IsNullOrEmpty(borderId))
@@ -169,7 +166,7 @@ public static class ESPrinterMain
         {
             int checkNumber;
             if (int.TryParse(alignments[3], out checkNumber))
-                orientation = int.Parse(alignments[3]);
+                orientation = checkNumber;
         }
     }
     //表达式转为打印机识别内容
@@ -202,12 +199,12 @@ public static class ESPrinterMain
         // gives portrait; any other value gives landscape.
         Dictionary<string, string> theSheetData = ghSheets[sh];
         //横纵向设置        
-        e.PageSettings.Landscape = theSheetData[gaPropName[(int)GPropertyName.Orientation]] == "1" ? false : true;
+        e.PageSettings.Landscape = theSheetData[gaPropName[(int)GPropertyName.Orientation]] != "1";
         //黑白设置
-        string IgnoreColor = "1";
+        string ignoreColor = "1";
         if (theSheetData.ContainsKey(gaPropName[(int)GPropertyName.IgnoreColor]))
-            IgnoreColor = theSheetData[gaPropName[(int)GPropertyName.IgnoreColor]];
-        if (IgnoreColor == "1")
+            ignoreColor = theSheetData[gaPropName[(int)GPropertyName.IgnoreColor]];
+        if (ignoreColor == "1")
             e.PageSettings.Color = false;
         else
             e.PageSettings.Color = true;
@@ -217,16 +214,15 @@ public static class ESPrinterMain
         e.PageSettings.Margins.Right = 0;
         e.PageSettings.Margins.Bottom = 0;
         //纸张大小
-        SetPagerSize(sh, e);        
+        SetPaperSize(sh, e);        
     }
     //纸张大小设置
-    static void SetPagerSize(int sheetId, QueryPageSettingsEventArgs e)
+    static void SetPaperSize(int sheetId, QueryPageSettingsEventArgs e)
     {
         // The PaperSize value must parse as an integer, or int.Parse throws. It is matched against
         // RawKind, not Kind, so custom driver sizes can also match.
         Dictionary<string, string> theSheetData = ghSheets[sheetId];
-        int paperNo = 0;
-        paperNo = int.Parse(theSheetData[gaPropName[(int)GPropertyName.PaperSize]]);
+        int paperNo = int.Parse(theSheetData[gaPropName[(int)GPropertyName.PaperSize]]);
         //遍历打印机的默认纸张大小
         PrinterSettings.PaperSizeCollection paperSizeColl = Printer.PrinterSettings.PaperSizes;
         int count = paperSizeColl.Count;
@@ -243,8 +239,7 @@ public static class ESPrinterMain
     public static PaperSize GetPageSize(int sheetId)
     {
         Dictionary<string, string> theSheetData = ghSheets[sheetId];
-        int paperNo = 0;
-        paperNo = int.Parse(theSheetData[gaPropName[(int)GPropertyName.PaperSize]]);
+        int paperNo = int.Parse(theSheetData[gaPropName[(int)GPropertyName.PaperSize]]);
         //遍历打印机的默认纸张大小
         PrinterSettings.PaperSizeCollection paperSizeColl = Printer.PrinterSettings.PaperSizes;
         int count = paperSizeColl.Count;
@@ -278,12 +273,12 @@ public static class ESPrinterMain
     }
     public static Color RGB(int color)
     {
-        int blue = 255 & color;
+        int red = 255 & color;
         int green = ((65280 & color) >> 8);
-        int red = ((16711680 & color) >> 16);
+        int blue = ((16711680 & color) >> 16);
         // The low byte of the integer becomes the red channel and the third byte becomes blue, so
         // 0x0000FF gives a Color with R=255, G=0, B=0.
-        return Color.FromArgb(blue, green, red);
+        return Color.FromArgb(red, green, blue);
     }
     /// <summary>
     /// Packs R into the high byte, G into the middle byte and B into the low byte, so R=1, G=2, B=3
@@ -323,16 +318,16 @@ public static class Print
         gsPrintName = ESPrinterMain.Printer.PrinterSettings.PrinterName;
         if (ghPaperName.Count > 0)
             ghPaperName.Clear();
-        PaperSize ap;
+        PaperSize paperSize;
         int numPapers = ESPrinterMain.Printer.PrinterSettings.PaperSizes.Count;
         //获得打印机的纸张列表
         PrinterSettings.PaperSizeCollection coll = ESPrinterMain.Printer.PrinterSettings.PaperSizes;
         // Add throws if the driver reports two sizes with the same name or the same RawKind.
         for (int i = 0; i < numPapers; i++)
         {
-            ap = coll[i];
-            ghPaperName.Add(ap.PaperName, ap.RawKind);
-            ghPaperSize.Add(ap.RawKind, ap);
+            paperSize = coll[i];
+            ghPaperName.Add(paperSize.PaperName, paperSize.RawKind);
+            ghPaperSize.Add(paperSize.RawKind, paperSize);
         }
     }
 }

@@ -192,7 +192,7 @@ public class RuleTests
         Pubfunc.f_mergeSet("3,1", ref set, ',');
         Pubfunc.f_mergeSet("1,11", ref set, ',');
         Assert.Equal("3,1,11", set);
-        Assert.Equal("3 1 4 2", ESPrinterMain.BorderIDTans("1 2 3 4"));
+        Assert.Equal("3 1 4 2", ESPrinterMain.BorderIDTrans("1 2 3 4"));
     }
 
     [Fact]
