@@ -194,7 +194,7 @@ public class clsPrinter
         {
             if (rsFont.eof)
             {
-                font = new Font(ESPrinterMain.FontName, 10);
+                font = new Font(ESPrinterMain.FontName, ESPrinterMain.cstFontSize);
             }
             else
             {
@@ -207,7 +207,7 @@ public class clsPrinter
                 if (rsFont.get_fieldsInt("underline") == 1) style = style | FontStyle.Underline;
                 if (!string.IsNullOrEmpty(rsFont.get_fieldsText("name"))) name = rsFont.get_fieldsText("name");
                 else name = ESPrinterMain.FontName;
-                if (rsFont.get_fieldsInt("size") == 0) size = 10;
+                if (rsFont.get_fieldsInt("size") == 0) size = ESPrinterMain.cstFontSize;
                 else size = rsFont.get_fieldsInt("size");
 
                 size = Math.Max(1, (int)(size * zoom));
@@ -224,9 +224,9 @@ public class clsPrinter
     public bool GetBorder(int id, out LineInfo border)
     {
         border = new LineInfo();
-        using (IESRecordset rsFont = LocalDB.Database.ExecQuery(string.Format("select * from border where borderId = '{0}'", id)))
+        using (IESRecordset rsBorder = LocalDB.Database.ExecQuery(string.Format("select * from border where borderId = '{0}'", id)))
         {
-            if (rsFont.eof)
+            if (rsBorder.eof)
             {
 
                 border.Color = Color.Empty;
@@ -235,16 +235,16 @@ public class clsPrinter
 
                 return true;
             }
-            border.Color = ESPrinterMain.RGB(rsFont.get_fieldsInt("color"));
-            border.Style = (System.Drawing.Drawing2D.DashStyle)rsFont.get_fieldsInt("style");
+            border.Color = ESPrinterMain.RGB(rsBorder.get_fieldsInt("color"));
+            border.Style = (System.Drawing.Drawing2D.DashStyle)rsBorder.get_fieldsInt("style");
             // compoundarray holds four space-separated floats. Fewer than four throws
             // IndexOutOfRangeException.
-            if (!string.IsNullOrEmpty(rsFont.get_fieldsText("compoundarray")))
+            if (!string.IsNullOrEmpty(rsBorder.get_fieldsText("compoundarray")))
             {
-                var compound = rsFont.get_fieldsText("compoundarray").Split(new char[] { ' ' });
+                var compound = rsBorder.get_fieldsText("compoundarray").Split(new char[] { ' ' });
                 border.compoundarray = new float[] { float.Parse(compound[0]), float.Parse(compound[1]), float.Parse(compound[2]), float.Parse(compound[3]) };
             }
-            border.Width = rsFont.get_fieldsInt("width");
+            border.Width = rsBorder.get_fieldsInt("width");
             return true;
         }
     }
@@ -295,7 +295,7 @@ public class clsPrinter
         // in the same way as the geometry.
         float scaleZoom = (float.Parse(ESPrinterMain.ghSheets[sheet]["Zoom"]) / 100f);
 
-        ShapeItem sp;
+        ShapeItem shape;
         // Cells are drawn in ID order, so later rows paint over earlier ones where they overlap. A
         // cell whose style, font or borders fail to load is skipped.
         using (IESRecordset rs = LocalDB.Database.ExecQuery("select * from __CELL WHERE p= '" + pageIndex + @"' ORDER BY ID "))
@@ -317,15 +317,15 @@ public class clsPrinter
         {
             while (!rs.eof)
             {
-                sp = new ShapeItem();
-                sp.Top = (float)rs.get_fieldsDouble("Top");
-                sp.Left = (float)rs.get_fieldsDouble("Left");
-                sp.Height = (float)rs.get_fieldsDouble("Height");
-                sp.Width = (float)rs.get_fieldsDouble("Width");
-                sp.Handle = rs.get_fieldsInt("handle");
-                sp.ShapeType = rs.get_fieldsInt("type");
+                shape = new ShapeItem();
+                shape.Top = (float)rs.get_fieldsDouble("Top");
+                shape.Left = (float)rs.get_fieldsDouble("Left");
+                shape.Height = (float)rs.get_fieldsDouble("Height");
+                shape.Width = (float)rs.get_fieldsDouble("Width");
+                shape.Handle = rs.get_fieldsInt("handle");
+                shape.ShapeType = rs.get_fieldsInt("type");
 
-                sp.Draw(e);
+                shape.Draw(e);
 
                 rs.MoveNext();
             }
@@ -349,9 +349,9 @@ public class clsPrinter
                 var img = rs.get_fieldsText("image", "");
                 if (!string.IsNullOrEmpty(img))
                 {
-                    var bin = Convert.FromBase64String(img);
-                    var mse = new System.IO.MemoryStream(bin);
-                    w.Image = new Bitmap(mse);
+                    var bytes = Convert.FromBase64String(img);
+                    var stream = new System.IO.MemoryStream(bytes);
+                    w.Image = new Bitmap(stream);
                 }
 
                 // PageBounds is in hundredths of an inch, and 0.72 converts it to points. For
@@ -409,8 +409,7 @@ public class clsPrinter
             )
             return false;
 
-        string strTxt = rs.get_fieldsText("txt", "");
-        cell.text = strTxt;
+        cell.text = rs.get_fieldsText("txt", "");
         cell.backColor = style.Bg_Color;
         cell.foreColor = style.Text_Color;
         cell.font = f;
