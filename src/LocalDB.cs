@@ -49,7 +49,7 @@ public static class LocalDB
     /// 执行多条SQL语句
     /// </summary>
     /// <param name="sql"></param>
-    public static void ExcelMultiSql(string sql)
+    public static void ExecMultiSql(string sql)
     {
         if (string.IsNullOrEmpty(sql))
         {
@@ -184,7 +184,7 @@ public static class LocalDB
         vSbd.Append(",hpageBreaks varchar(128) not null default ''");
         vSbd.Append(",primary key(id autoincrement)); ");
 
-        ExcelMultiSql(vSbd.ToString());
+        ExecMultiSql(vSbd.ToString());
     }
 
     private static void CreateTab_S()
@@ -335,7 +335,7 @@ public static class LocalDB
         vSbd.Append(" ,primary key(id autoincrement) ");
         vSbd.Append(" ); ");
 
-        ExcelMultiSql(vSbd.ToString());
+        ExecMultiSql(vSbd.ToString());
     }
 
     private static void CreateTab_P()
@@ -418,7 +418,7 @@ public static class LocalDB
         vSbd.Append(" ,c ");
         vSbd.Append(" ); ");
 
-        ExcelMultiSql(vSbd.ToString());
+        ExecMultiSql(vSbd.ToString());
     }
 
     /// <summary>
@@ -540,12 +540,12 @@ public static class LocalDB
     {
         bool vDelFinished = false;
         cESParams vPar = new cESParams();
-        // This removes the fields of every template on a sheet where gaPropName[18] is "1", unless
-        // the field's id is in that sheet's gaPropName[19] list. Wrapping both sides in commas
+        // This removes the fields of every template on a sheet where Overprint is "1", unless
+        // the field's id is in that sheet's PrintFlds list. Wrapping both sides in commas
         // means id 1 does not match "11". For example, ",3,11," matches "%,11,%" but not "%,1,%".
         string vSql = " delete from _f where tId in (select t.id from _prop p,_t t where t.sh = p.sh and p.propName = ? and p.propValue1 = '1') and not exists(select * from _prop p where p.propName = ? and ',' || p.propValue1 || ',' like '%,' || _f.id || ',%') ";
 
-        vPar.SetText(0, "", ESPrinterMain.gaPropName[18]);
+        vPar.SetText(0, "", ESPrinterMain.gaPropName[(int)propName.OverPrint]);
         vPar.SetText(1, "", ESPrinterMain.gaPropName[19]);
 
         fDba.ExecSql(ref vSql, vPar);
@@ -577,7 +577,7 @@ public static class LocalDB
         XmlElement vSizeNode;
         XmlElement vNode;
         int vSheet;
-        double vHei;
+        double vSize;
         cESParams vRowPar = new cESParams();
         cESParams vColPar = new cESParams();
 
@@ -590,7 +590,7 @@ public static class LocalDB
             for (int j = 0; j < vSizeNodeList.Count; j++)
             {
                 vSizeNode = (XmlElement)vSizeNodeList.Item(j);
-                vHei = double.Parse(vSizeNode.GetAttribute("height"));
+                vSize = double.Parse(vSizeNode.GetAttribute("height"));
 
                 for (int k = 0; k < vSizeNode.ChildNodes.Count; k++)
                 {
@@ -600,7 +600,7 @@ public static class LocalDB
                     vRowPar.SetInt(0, "", vSheet);
                     vRowPar.SetInt(1, "", int.Parse(vNode.GetAttribute("r1")));
                     vRowPar.SetInt(2, "", int.Parse(vNode.GetAttribute("r2")));
-                    vRowPar.SetDouble(3, "", vHei);
+                    vRowPar.SetDouble(3, "", vSize);
                 }
             }
 
@@ -608,7 +608,7 @@ public static class LocalDB
             for (int j = 0; j < vSizeNodeList.Count; j++)
             {
                 vSizeNode = (XmlElement)vSizeNodeList.Item(j);
-                vHei = double.Parse(vSizeNode.GetAttribute("width"));
+                vSize = double.Parse(vSizeNode.GetAttribute("width"));
 
                 for (int k = 0; k < vSizeNode.ChildNodes.Count; k++)
                 {
@@ -616,7 +616,7 @@ public static class LocalDB
                     vColPar.SetInt(0, "", vSheet);
                     vColPar.SetInt(1, "", int.Parse(vNode.GetAttribute("c1")));
                     vColPar.SetInt(2, "", int.Parse(vNode.GetAttribute("c2")));
-                    vColPar.SetDouble(3, "", vHei);
+                    vColPar.SetDouble(3, "", vSize);
                 }
             }
         }
@@ -639,31 +639,31 @@ public static class LocalDB
         string vSql = " insert into border (borderId,style,width,color,compoundarray)values(?,?,?,?,?) ";
 
         XmlElement vBorder;
-        int vC = 0;
+        int vColor = 0;
         cESParams vPar = new cESParams();
-        int vS = 0;
-        string vCA = "";
+        int vStyle = 0;
+        string vCompoundArray = "";
 
         for (int i = 0; i < root.ChildNodes.Count; i++)
         {
             vBorder = (XmlElement)root.ChildNodes[i];
             // Borders without color_RGB default to black.
-            vC = ESPrinterMain.ParseRGB(Color.FromName("black"));
+            vColor = ESPrinterMain.ParseRGB(Color.FromName(ESPrinterMain.cstLineColor));
 
             if (vBorder.HasAttribute("color_RGB"))
             {
-                vC = int.Parse(vBorder.GetAttribute("color_RGB"));
+                vColor = int.Parse(vBorder.GetAttribute("color_RGB"));
             }
             vPar.SetInt(0, "", int.Parse(vBorder.GetAttribute("id")));
-            vS = 0;
-            vCA = "";
+            vStyle = 0;
+            vCompoundArray = "";
             // The template line style is turned into a line style number and a compound array
             // string.
-            ESPrinterMain.LineStyleMapping(vBorder.GetAttribute("style"), ref vS, ref vCA);
-            vPar.SetInt(1, "", vS);
+            ESPrinterMain.LineStyleMapping(vBorder.GetAttribute("style"), ref vStyle, ref vCompoundArray);
+            vPar.SetInt(1, "", vStyle);
             vPar.SetDouble(2, "", ESPrinterMain.Trans_BorderWeight((XlBorderWeight)int.Parse(vBorder.GetAttribute("weight"))));
-            vPar.SetInt(3, "", vC);
-            vPar.SetText(4, "", vCA);
+            vPar.SetInt(3, "", vColor);
+            vPar.SetText(4, "", vCompoundArray);
         }
         if (vPar.count > 0)
         {
@@ -694,9 +694,9 @@ public static class LocalDB
             vName = ESPrinterMain.FontName;
             // Defaults used when an attribute is missing are the program font, size 10, no style
             // and black.
-            vFSize = 10;
+            vFSize = ESPrinterMain.cstFontSize;
             vStyle = "";
-            vColor = ESPrinterMain.ParseRGB(Color.FromName("black"));
+            vColor = ESPrinterMain.ParseRGB(Color.FromName(ESPrinterMain.cstFontColor));
             if (vFont.HasAttribute("name"))
             {
                 vName = vFont.GetAttribute("name");
@@ -727,8 +727,8 @@ public static class LocalDB
             vPar.SetInt(4, "", vFSize);
             vPar.SetInt(5, "", 0);
             vPar.SetInt(6, "", vStyle.Contains("underline") ? 1 : 0);
-            // The weight column always gets 7, and strikeout always gets 0.
-            vPar.SetInt(7, "", 7);
+            // The weight column always gets cstFontWeight, and strikeout always gets 0.
+            vPar.SetInt(7, "", ESPrinterMain.cstFontWeight);
             vPar.SetInt(8, "", vColor);
         }
         if (vPar.count > 0)
@@ -746,12 +746,12 @@ public static class LocalDB
         string vSql = "insert into style(id,fontId,borders,bgColor,txtColor,autoWrap,alignment,linealignment,flds,orientation,Indent,shrinkToFit)values(?,?,?,?,?,?,?,?,?,?,?,?)";
 
         int vFontId = 0;
-        int vFillColor = 0;
-        int vDataType = 0;
+        int vAutoWrap = 0;
+        int vOrientation = 0;
         int vIndent = 0;
         bool vShrinkToFit = false;
         string vBorder = "";
-        string vFillThing = "";
+        string vBgColor = "";
         string vAlignment = "";
         string vFlds = "";
         cESParams vPar = new cESParams();
@@ -775,11 +775,11 @@ public static class LocalDB
             }
             if (vXL.HasAttribute("color_RGB"))
             {
-                vFillThing = vXL.GetAttribute("color_RGB");
+                vBgColor = vXL.GetAttribute("color_RGB");
             }
             else
             {
-                vFillThing = "0";
+                vBgColor = "0";
             }
             if (vXL.HasAttribute("border"))
             {
@@ -799,19 +799,17 @@ public static class LocalDB
             }
             vSA = StringAlignment.Near;
             vLSA = StringAlignment.Center;
-            vDataType = 0;
-            // Alignment, line alignment and data type are reset for each node before the mapping,
+            vOrientation = 0;
+            // Alignment, line alignment and orientation are reset for each node before the mapping,
             // so values never leak from the previous style.
-            ESPrinterMain.AlignmentMapping(vAlignment, ref vSA, ref vLSA, ref vDataType);
+            ESPrinterMain.AlignmentMapping(vAlignment, ref vSA, ref vLSA, ref vOrientation);
             if (vXL.HasAttribute("aw"))
             {
-                // The "aw" attribute is stored in the autoWrap column, even though the variable is
-                // named vFillColor.
-                vFillColor = int.Parse(vXL.GetAttribute("aw"));
+                vAutoWrap = int.Parse(vXL.GetAttribute("aw"));
             }
             else
             {
-                vFillColor = 0;
+                vAutoWrap = ESPrinterMain.cstAutoWrap;
             }
             if (vXL.HasAttribute("flds"))
             {
@@ -843,16 +841,15 @@ public static class LocalDB
             vPar.SetInt(0, "", int.Parse(vXL.GetAttribute("id").Substring(2)));
             vPar.SetInt(1, "", vFontId);
             vPar.SetText(2, "", vBorder);
-            vPar.SetInt(3, "", int.Parse(vFillThing));
+            vPar.SetInt(3, "", int.Parse(vBgColor));
             // The text color starts as black. The update after the insert replaces it with the
             // font color wherever fontId > 0.
-            vPar.SetInt(4, "", ESPrinterMain.ParseRGB(Color.FromName("black")));
-            vPar.SetInt(5, "", vFillColor);
+            vPar.SetInt(4, "", ESPrinterMain.ParseRGB(Color.FromName(ESPrinterMain.cstFontColor)));
+            vPar.SetInt(5, "", vAutoWrap);
             vPar.SetInt(6, "", (int)vSA);
             vPar.SetInt(7, "", (int)vLSA);
             vPar.SetText(8, "", vFlds);
-            // The data type from the alignment mapping goes into the orientation column.
-            vPar.SetInt(9, "", vDataType);
+            vPar.SetInt(9, "", vOrientation);
             vPar.SetInt(10, "", vIndent);
             vPar.SetInt(11, "", vShrinkToFit ? 1 : 0);
         }
@@ -1023,13 +1020,13 @@ public static class LocalDB
         string vV;
         string vTxt;
         string vSql = "update _cell set v = ?,txt = ? where fId = ? and sh = ? and r1 = ? and c1 = ? ";
-        int vs;
-        int vt;
+        int vTId;
+        int vSh;
         int vStyle;
         Enum_DataTypeInPrt vPt;
         int vr1;
         int vc1;
-        int fid;
+        int vRecNo;
         string vfStr;
 
         int i;
@@ -1042,17 +1039,17 @@ public static class LocalDB
         for (i = 0; i < vSetList.Count; i++)
         {
             vSet = (XmlElement)vSetList.Item(i);
-            vs = int.Parse(vSet.GetAttribute("i"));
+            vTId = int.Parse(vSet.GetAttribute("i"));
 
             // Template ids that are not in _t are skipped. This includes templates that
             // Load_delFldsNotInOverprintFlds removed, so their values are never written.
-            using (oR = fDba.ExecQuery("select * from _t where id ='" + vs + "'"))
+            using (oR = fDba.ExecQuery("select * from _t where id ='" + vTId + "'"))
             {
                 if (oR.eof)
                 {
                     continue;
                 }
-                vt = oR.get_fieldsInt("sh");
+                vSh = oR.get_fieldsInt("sh");
                 vStyle = oR.get_fieldsInt("style");
             }
 
@@ -1061,12 +1058,12 @@ public static class LocalDB
                 // Cross templates lay values out on both axes, so they are handled by
                 // Load_SetCellValInTs_Cross. The shared vPar collects their rows, and one batch
                 // runs at the end.
-                Load_SetCellValInTs_Cross(ref vPar, vSql, vSet, vt);
+                Load_SetCellValInTs_Cross(ref vPar, vSql, vSet, vSh);
                 continue;
             }
             //将_f表里面的业务字段插入hash表中,只待查询
             vHash.Clear();
-            using (oR = fDba.ExecQuery("select * from _f where tId = '" + vs + "'"))
+            using (oR = fDba.ExecQuery("select * from _f where tId = '" + vTId + "'"))
             {
                 while (!oR.eof)
                 {
@@ -1080,7 +1077,7 @@ public static class LocalDB
             for (j = 0; j < vSet.ChildNodes.Count; j++)
             {
                 vRec = (XmlElement)vSet.ChildNodes[j];
-                fid = int.Parse(vRec.GetAttribute("n"));
+                vRecNo = int.Parse(vRec.GetAttribute("n"));
                 //遍历vSet中的val和txt
                 for (k = 0; k < vRec.ChildNodes.Count; k++)
                 {
@@ -1110,12 +1107,12 @@ public static class LocalDB
                             // For a by-row template each record moves down one row. With field row
                             // 3 and record n = 2 the row becomes 3 + 2 - 1 = 4, and record n = 1
                             // keeps the template row.
-                            vr1 = vr1 + fid - 1;
+                            vr1 = vr1 + vRecNo - 1;
                             break;
                         case esCaseStyle.esByCol:
                             // For a by-column template each record moves right one column. With c1
                             // = 5 and record n = 3 the column becomes 5 + 3 - 1 = 7.
-                            vc1 = vc1 + fid - 1;
+                            vc1 = vc1 + vRecNo - 1;
                             break;
                     }
 
@@ -1123,7 +1120,7 @@ public static class LocalDB
                     {
                         vV = vFld.GetAttribute("v");
                         vTxt = vFld.GetAttribute("txt");
-                        InsertCellSetValOrTxt(vV, vTxt, int.Parse(vC), vt, vr1, vc1, ref vPar, vSql);
+                        InsertCellSetValOrTxt(vV, vTxt, int.Parse(vC), vSh, vr1, vc1, ref vPar, vSql);
                     }
                 }
             }
@@ -1268,8 +1265,8 @@ public static class LocalDB
         int vr2;
         int vc2;
         int vf;
-        int mergedId;
-        string fldFinalPos;
+        int vStyleId;
+        string vMerged;
         XmlElement vValInNode;
         string vV;
         string vTxt;
@@ -1285,12 +1282,12 @@ public static class LocalDB
             vSh = (XmlElement)root.ChildNodes[i];
             s = int.Parse(vSh.GetAttribute("i"));
             vSheetInfo = ESPrinterMain.ghSheets[s];
-            // gaPropName[18] holds the per-sheet flag that turns on merged overprint fields.
-            // gaPropName[19] holds the comma list of field ids to keep. Both are read from
+            // Overprint holds the per-sheet flag that turns on merged overprint fields.
+            // PrintFlds holds the comma list of field ids to keep. Both are read from
             // ghSheets, so those values must already be loaded for sheet s.
-            if (vSheetInfo.ContainsKey(ESPrinterMain.gaPropName[18]))
+            if (vSheetInfo.ContainsKey(ESPrinterMain.gaPropName[(int)propName.OverPrint]))
             {
-                vInfMergeFlds = vSheetInfo[ESPrinterMain.gaPropName[18]] == "1" ? true : false;//信息合并打印字段
+                vInfMergeFlds = vSheetInfo[ESPrinterMain.gaPropName[(int)propName.OverPrint]] == "1";//信息合并打印字段
             }
             else
             {
@@ -1303,11 +1300,11 @@ public static class LocalDB
                 {
                     vFldsInOverprintFlds = vSheetInfo[ESPrinterMain.gaPropName[19]];
                 }
-                else if (vSheetInfo.ContainsKey(ESPrinterMain.gaPropName[20]))
+                else if (vSheetInfo.ContainsKey(ESPrinterMain.gaPropName[(int)propName.OutGravityMode]))
                 {
-                    if (vSheetInfo[ESPrinterMain.gaPropName[20]] == 0.ToString())
+                    if (vSheetInfo[ESPrinterMain.gaPropName[(int)propName.OutGravityMode]] == "0")
                     {
-                        string vS1 = vSheetInfo[ESPrinterMain.gaPropName[21]];
+                        string vS1 = vSheetInfo[ESPrinterMain.gaPropName[(int)propName.ExceptField]];
                     }
                 }
             }
@@ -1344,11 +1341,11 @@ public static class LocalDB
                 }
                 if (vCNode.HasAttribute("xl"))
                 {
-                    mergedId = int.Parse(vCNode.GetAttribute("xl").Substring(2));
+                    vStyleId = int.Parse(vCNode.GetAttribute("xl").Substring(2));
                 }
                 else
                 {
-                    mergedId = 0;
+                    vStyleId = 0;
                 }
 
                 // When overprint merging is on for this sheet, cells that carry no field are left
@@ -1380,7 +1377,7 @@ public static class LocalDB
                         vTxt = vV;
                     }
 
-                    InsertCellInFld(s, vr1, vc1, vr2, vc2, vf, ref vPar, vSql, vV, vTxt, mergedId);
+                    InsertCellInFld(s, vr1, vc1, vr2, vc2, vf, ref vPar, vSql, vV, vTxt, vStyleId);
 
                 }
                 else if (vf > 0)
@@ -1395,8 +1392,8 @@ public static class LocalDB
                     // A cell that spans more than one row or column updates the matching
                     // single-cell template row into a merged range. Only rows still marked merged
                     // = 0 are changed.
-                    fldFinalPos = (vr1 == vr2 && vc1 == vc2) ? "0" : "1";
-                    if (fldFinalPos == "1")
+                    vMerged = (vr1 == vr2 && vc1 == vc2) ? "0" : "1";
+                    if (vMerged == "1")
                     {
                         vUpdSql = "update _cell set merged=1,r1='{0}',c1 ='{1}',r2='{2}',c2='{3}' where fId = '{4}' and r1 = '{5}' and c1 = '{6}' and _cell.merged = 0";
                         vUpdSql = string.Format(vUpdSql, vr1, vc1, vr2, vc2, vf, vr1, vc1);
@@ -1405,10 +1402,10 @@ public static class LocalDB
 
                     // The captured "xl" style overrides the style taken from the field. The digits
                     // start after the two-character prefix.
-                    if (mergedId > 0)
+                    if (vStyleId > 0)
                     {
                         vUpdSql = "update _cell set styleId ='{0}' where fId = '{1}' and sh = '{2}' and r1 = '{3}' and c1 = '{4}' and (_cell.styleId is null or _cell.styleId <> '{5}')";
-                        vUpdSql = string.Format(vUpdSql, mergedId, vf, s, vr1, vc1, mergedId);
+                        vUpdSql = string.Format(vUpdSql, vStyleId, vf, s, vr1, vc1, vStyleId);
                         fDba.ExecSql(ref vUpdSql);
                     }
                 }
@@ -1465,9 +1462,9 @@ public static class LocalDB
             vPar.SetText(2, "", vPropName);
             vPar.SetText(3, "", vPropValue1);
             vPar.SetText(4, "", vPropValue2);
-            // The row range properties (gaPropName[0] and [1]) store r1 and r2, and r2 defaults to
+            // The row range properties (PageHeader and PageFooter) store r1 and r2, and r2 defaults to
             // r1.
-            if (vPropName == ESPrinterMain.gaPropName[0] || vPropName == ESPrinterMain.gaPropName[1])
+            if (vPropName == ESPrinterMain.gaPropName[(int)propName.Top] || vPropName == ESPrinterMain.gaPropName[(int)propName.Bottom])
             {
                 vr1 = int.Parse(vPropNode.GetAttribute("r1"));
                 if (vPropNode.HasAttribute("r2"))
@@ -1479,7 +1476,7 @@ public static class LocalDB
                     vr2 = vr1;
                 }
             }
-            else if (vPropName == ESPrinterMain.gaPropName[9])//页眉，页脚
+            else if (vPropName == ESPrinterMain.gaPropName[(int)propName.PrintArea])//页眉，页脚
             {
                 vr1 = int.Parse(vPropNode.GetAttribute("r1"));
                 vr2 = int.Parse(vPropNode.GetAttribute("r2"));
@@ -1559,9 +1556,9 @@ public static class LocalDB
                     vPar.SetNull(9, "", ESDataTypes.esInt);
                 }
             }
-            else if (vPropName == ESPrinterMain.gaPropName[18])//勾选信息合并打印字段
+            else if (vPropName == ESPrinterMain.gaPropName[(int)propName.OverPrint])//勾选信息合并打印字段
             {
-                // When merging is on, PropValue2 is also stored under the gaPropName[19] name.
+                // When merging is on, PropValue2 is also stored under the PrintFlds name.
                 // Load_delFldsNotInOverprintFlds reads that row as the list of field ids to keep.
                 if (vPropValue1 == "1")
                 {
@@ -1578,12 +1575,12 @@ public static class LocalDB
                     vPar.SetNull(9, "", ESDataTypes.esInt);
                 }
             }
-            else if (vPropName == ESPrinterMain.gaPropName[20])//系统参数"信息打印合并字段的范围"
+            else if (vPropName == ESPrinterMain.gaPropName[(int)propName.OutGravityMode])//系统参数"信息打印合并字段的范围"
             {
-                // The same copy is made under gaPropName[21] when the range property is "0".
-                if (vPropValue1 == 0.ToString())
+                // The same copy is made under FldsNotPrint when the range property is "0".
+                if (vPropValue1 == "0")
                 {
-                    vPropValue1 = ESPrinterMain.gaPropName[21];
+                    vPropValue1 = ESPrinterMain.gaPropName[(int)propName.ExceptField];
                     vPar.SetInt(0, "", s);
                     vPar.SetInt(1, "", vPropType);
                     vPar.SetText(2, "", vPropValue1);
@@ -1619,7 +1616,6 @@ public static class LocalDB
         int vAngle = 0;
         int vOpacity = 0;
         int vPosition = 0;
-        string vType = "";
         string vText = "";
         string vFont = "";
         string vImg = "";
@@ -1643,7 +1639,6 @@ public static class LocalDB
             vPosition = int.Parse(vW.GetAttribute("position"));
             vImg = vW.GetAttribute("image");
             vOpacity = int.Parse(vW.GetAttribute("opacity"));
-            vPosition = int.Parse(vW.GetAttribute("position"));
 
             vImgW = vW.HasAttribute("imgWidth") ? int.Parse(vW.GetAttribute("imgWidth")) : 0;
             vImgH = vW.HasAttribute("imgHeight") ? int.Parse(vW.GetAttribute("imgHeight")) : 0;
