@@ -267,7 +267,7 @@ public class PrinterBook
                 // OutGravityMode "0".
                 if (spSheet.ContainsKey(ESPrinterMain.gaPropName[(int)propName.OutGravityMode]))
                 {
-                    if (spSheet[ESPrinterMain.gaPropName[(int)propName.OutGravityMode]] == 0.ToString())
+                    if (spSheet[ESPrinterMain.gaPropName[(int)propName.OutGravityMode]] == "0")
                     {
                         if (spSheet.ContainsKey(ESPrinterMain.gaPropName[(int)propName.ExceptField]))
                         {
@@ -407,13 +407,13 @@ public class PrinterBook
         {
             while (!fldStart.eof)
             {
-                if (fldStart.get_fieldsInt("flag") == 2)		//行向
+                if (fldStart.get_fieldsInt("flag") == (int)esCaseStyle.esByRow)		//行向
                 {
-                    doMerge(2, fldStart.get_fieldsInt("id"), fldStart.get_fieldsInt("r1"), fldStart.get_fieldsInt("c1"), fldStart.get_fieldsInt("r2"), fldStart.get_fieldsInt("c2"), fldStart.get_fieldsInt("mergeDependFld"));
+                    doMerge((int)esCaseStyle.esByRow, fldStart.get_fieldsInt("id"), fldStart.get_fieldsInt("r1"), fldStart.get_fieldsInt("c1"), fldStart.get_fieldsInt("r2"), fldStart.get_fieldsInt("c2"), fldStart.get_fieldsInt("mergeDependFld"));
                 }
-                else if (fldStart.get_fieldsInt("flag") == 3)	//列
+                else if (fldStart.get_fieldsInt("flag") == (int)esCaseStyle.esByCol)	//列
                 {
-                    doMerge(3, fldStart.get_fieldsInt("id"), fldStart.get_fieldsInt("r1"), fldStart.get_fieldsInt("c1"), fldStart.get_fieldsInt("r2"), fldStart.get_fieldsInt("c2"), fldStart.get_fieldsInt("mergeDependFld"));
+                    doMerge((int)esCaseStyle.esByCol, fldStart.get_fieldsInt("id"), fldStart.get_fieldsInt("r1"), fldStart.get_fieldsInt("c1"), fldStart.get_fieldsInt("r2"), fldStart.get_fieldsInt("c2"), fldStart.get_fieldsInt("mergeDependFld"));
                 }
                 fldStart.MoveNext();
             }
@@ -425,102 +425,102 @@ public class PrinterBook
     {
         // Only fields of style 2 spanning at least three rows, or style 3 spanning at least three
         // columns, are merged; r2 - r1 or c2 - c1 must be 2 or more.
-        if (((r2 - r1 < 2) || (tFlag != 2)) && ((c2 - c1 < 2) || (tFlag != 3)))
+        if (((r2 - r1 < 2) || (tFlag != (int)esCaseStyle.esByRow)) && ((c2 - c1 < 2) || (tFlag != (int)esCaseStyle.esByCol)))
         {
             return;
         }
 
         string s = " select * from _cell where fId = '{0}' and r1>= '{1}' and c1>= '{2}' and r2 <= '{3}' and c2 <= '{4}' ";
-        string updateB = string.Format(s, fldId, r1, c1, r2, c2);
+        string sqlB = string.Format(s, fldId, r1, c1, r2, c2);
 
-        string updateA = "";
+        string sqlA = "";
 
         //判斷所依附數據欄位(即START欄)對應的起始及結束座標
-        using(IESRecordset fldA = Database.ExecQuery(" select * from _f where Id = '"+mergeDependFieldId+"' "))
+        using(IESRecordset rsDependFld = Database.ExecQuery(" select * from _f where Id = '"+mergeDependFieldId+"' "))
         {
-            s = " select * from _cell where fId = '"+mergeDependFieldId+"' and r1 >= '"+fldA.get_fieldsInt("r1")+"'";
-            s += " and c1 >= '"+fldA.get_fieldsInt("c1")+"' and r2 <= '"+ fldA.get_fieldsInt("r2")+"'";
-            s += " and c2 <='"+ fldA.get_fieldsInt("c2")+"' ";
-            updateA = s;
+            s = " select * from _cell where fId = '"+mergeDependFieldId+"' and r1 >= '"+rsDependFld.get_fieldsInt("r1")+"'";
+            s += " and c1 >= '"+rsDependFld.get_fieldsInt("c1")+"' and r2 <= '"+ rsDependFld.get_fieldsInt("r2")+"'";
+            s += " and c2 <='"+ rsDependFld.get_fieldsInt("c2")+"' ";
+            sqlA = s;
         }
        
         //判斷該欄或列相關數據欄位是否有重復值, 有的話則只顯示一次或case by case
-        using(IESRecordset table1 = Database.ExecQuery(updateB), table2 = Database.ExecQuery(updateA))
+        using(IESRecordset table1 = Database.ExecQuery(sqlB), table2 = Database.ExecQuery(sqlA))
         {
             if (table1.eof)
             {
                 return;
             }
 
-            string end1 = "";
-            string end2 = "";
-            string empty1 = "";
-            string empty2 = "";
+            string value1 = "";
+            string value2 = "";
+            string runValue1 = "";
+            string runValue2 = "";
 
-            int k, tmpSTRow, tmpINRow, jStart, jEnd;
-            jStart = (tFlag == 2) ? r1 : c1;
-            jEnd = (tFlag == 2) ? r2 : c2;
-            tmpSTRow = jStart;
-            tmpINRow = jStart;
-            k = 0;
+            int mergeStart, runStart, runEnd, jStart, jEnd;
+            jStart = (tFlag == (int)esCaseStyle.esByRow) ? r1 : c1;
+            jEnd = (tFlag == (int)esCaseStyle.esByRow) ? r2 : c2;
+            runStart = jStart;
+            runEnd = jStart;
+            mergeStart = 0;
 
-            string f1, f2, tmpF1;
-            f1 = (tFlag == 2) ? "r1" : "c1";
-            f2 = (tFlag == 2) ? "r2" : "c2";
-            tmpF1 = (tFlag == 2) ? "c1" : "r1";
+            string startField, endField, fixedField;
+            startField = (tFlag == (int)esCaseStyle.esByRow) ? "r1" : "c1";
+            endField = (tFlag == (int)esCaseStyle.esByRow) ? "r2" : "c2";
+            fixedField = (tFlag == (int)esCaseStyle.esByRow) ? "c1" : "r1";
 
-            int i, fixedPos;
-            i = 0;
-            fixedPos = (tFlag == 2) ? c1 : r1;
+            int mergeEnd, fixedPos;
+            mergeEnd = 0;
+            fixedPos = (tFlag == (int)esCaseStyle.esByRow) ? c1 : r1;
             for (int j = jStart; j <= jEnd; j++)
             {
                 bool lastNeedMerge = false;
 
-                end1 =  table1.get_fieldsText("v");
+                value1 =  table1.get_fieldsText("v");
 
                 if (table2.rowCount == 0)
                 {
-                    end2 = "";
+                    value2 = "";
                 }
                 else
                 {
-                    end2 = table2.get_fieldsText("v");
+                    value2 = table2.get_fieldsText("v");
                 }
 
-                if (string.IsNullOrEmpty(end1))
+                if (string.IsNullOrEmpty(value1))
                 {
-                    end1 = "";
+                    value1 = "";
                 }
-                if (string.IsNullOrEmpty(end2))
+                if (string.IsNullOrEmpty(value2))
                 {
-                    end2 = "";
+                    value2 = "";
                 }
 
                 //The Mechanism: Merger When Value Are Same
                 //合併機制:當相鄰格子的數據欄位值皆相同時.
 
-                if ((end1 == empty1) && (end2 == empty2))
+                if ((value1 == runValue1) && (value2 == runValue2))
                 {
-                    tmpINRow = j;
-                    if ((j == jEnd) && (tmpINRow > tmpSTRow) && (empty1.Length > 0))
+                    runEnd = j;
+                    if ((j == jEnd) && (runEnd > runStart) && (runValue1.Length > 0))
                     {
                         lastNeedMerge = true;
-                        k = tmpSTRow;
-                        i = tmpINRow;
+                        mergeStart = runStart;
+                        mergeEnd = runEnd;
                     }
                 }
                 else
                 {
-                    if ((tmpINRow > tmpSTRow) && (empty1.Length > 0))
+                    if ((runEnd > runStart) && (runValue1.Length > 0))
                     {
                         lastNeedMerge = true;
-                        k = tmpSTRow;
-                        i = tmpINRow;
+                        mergeStart = runStart;
+                        mergeEnd = runEnd;
                     }
-                    empty1 = end1;
-                    empty2 = end2;
-                    tmpSTRow = j;
-                    tmpINRow = j;
+                    runValue1 = value1;
+                    runValue2 = value2;
+                    runStart = j;
+                    runEnd = j;
                 }
                 if (lastNeedMerge)
                 {
@@ -528,9 +528,9 @@ public class PrinterBook
                     // index. For example, style 2 at c1 = 4 with rows 5 to 7 equal gives r2 = 7 on
                     // the cell at r1 = 5, c1 = 4. The covered cells are then deleted by
                     // setErrorOfRowCol.
-                    updateB = " update _cell set merged = 1,{0}='{1}' where fId = '{2}' and {3} = '{4}' and {5} = '{6}'";
-                    updateB = string.Format(updateB, f2,i,fldId,f1,k,tmpF1,fixedPos);
-                    Database.ExecSql(ref updateB);
+                    sqlB = " update _cell set merged = 1,{0}='{1}' where fId = '{2}' and {3} = '{4}' and {5} = '{6}'";
+                    sqlB = string.Format(sqlB, endField,mergeEnd,fldId,startField,mergeStart,fixedField,fixedPos);
+                    Database.ExecSql(ref sqlB);
                 }
 
                 table1.MoveNext();
@@ -543,7 +543,7 @@ public class PrinterBook
     }
     
     //合併圖塊
-    private void LoadImage(XmlElement docName)
+    private void LoadImage(XmlElement shapeRoot)
     {
 
         //初始化分開圖
@@ -565,22 +565,22 @@ public class PrinterBook
 
         string nNewPath;
         int i;
-        for (i = 0; i < docName.ChildNodes.Count; i++)
+        for (i = 0; i < shapeRoot.ChildNodes.Count; i++)
         {
             string imgPath, imgName;
-            XmlElement temp = (XmlElement)docName.ChildNodes[i];
-            imgPath = temp.GetAttribute("baseUrl");
-            if (!string.IsNullOrEmpty(temp.GetAttribute("src")))
+            XmlElement shapeNode = (XmlElement)shapeRoot.ChildNodes[i];
+            imgPath = shapeNode.GetAttribute("baseUrl");
+            if (!string.IsNullOrEmpty(shapeNode.GetAttribute("src")))
             {
                 // "../x" keeps its leading slash. For example, "../chart/a.png" becomes
                 // "/chart/a.png", which is then saved as "a.png" in the temp folder.
-                if (temp.GetAttribute("src").StartsWith("../"))
+                if (shapeNode.GetAttribute("src").StartsWith("../"))
                 {
-                    imgName = temp.GetAttribute("src").Substring(2);
+                    imgName = shapeNode.GetAttribute("src").Substring(2);
                 }
                 else
                 {
-                    imgName = temp.GetAttribute("src");
+                    imgName = shapeNode.GetAttribute("src");
                 }
                 if (imgName.StartsWith("/chart/"))
                 {
@@ -619,7 +619,7 @@ public class PrinterBook
                             // The GDI bitmap made by GetHbitmap outlives bmp; its handle is passed
                             // on through the HANDLE attribute.
                             nHandle = bmp.GetHbitmap().ToInt32();
-                            temp.SetAttribute("HANDLE", nHandle.ToString());
+                            shapeNode.SetAttribute("HANDLE", nHandle.ToString());
                         }
                     }
                 }
@@ -670,13 +670,13 @@ public class PrinterBook
                 Database.ExecSql(ref sqlB, lp);
             }
 
-            string PrintAreaTxt = "";
+            string printAreaTxt = "";
             string sqlAreaTxt = string.Format("select ifnull(propValue2,'') from _prop where sh = '{0}' and propName='{1}'", nSheet, ESPrinterMain.gaPropName[(int)propName.PrintArea]);
             using (IESRecordset rsAreaTxt = Database.ExecQuery(sqlAreaTxt))
             {
                 if (rsAreaTxt.rowCount > 0)
                 {
-                    PrintAreaTxt = rsAreaTxt.get_fieldsText(0);
+                    printAreaTxt = rsAreaTxt.get_fieldsText(0);
                 }
             }
 
@@ -688,7 +688,7 @@ public class PrinterBook
                 lp.SetInt(1, "", nSheet);
                 lp.SetText(2, "", ESPrinterMain.gaPropName[(int)propName.PrintArea]);
                 string sqlB = " delete from _cell where sh = ? and exists (select * from _prop p where p.sh = ? and p.propName = ? and _cell.sh = p.sh ";
-                if (string.IsNullOrEmpty(PrintAreaTxt))
+                if (string.IsNullOrEmpty(printAreaTxt))
                 {
                     // An empty propValue2 means the _prop row's own r1..r2 and c1..c2 are the
                     // print area. Only each cell's top-left corner is tested.
@@ -701,14 +701,14 @@ public class PrinterBook
                     // bottom row, right column", for example "2,1,40,8". Each area adds an AND
                     // condition, so a cell is deleted only when it lies outside every area. An
                     // area with fewer than four parts throws.
-                    foreach (string tmpJObj in PrintAreaTxt.Split(';'))
+                    foreach (string area in printAreaTxt.Split(';'))
                     {
-                        string[] tmp = tmpJObj.Split(',');
+                        string[] areaParts = area.Split(',');
                         sqlB = sqlB + " and (_cell.r1 <? or _cell.r1 > ? or _cell.c1 < ? or _cell.c1 > ?) ";
-                        lp.SetText(nParam++, "", tmp[0]);
-                        lp.SetText(nParam++, "", tmp[2]);
-                        lp.SetText(nParam++, "", tmp[1]);
-                        lp.SetText(nParam++, "", tmp[3]);
+                        lp.SetText(nParam++, "", areaParts[0]);
+                        lp.SetText(nParam++, "", areaParts[2]);
+                        lp.SetText(nParam++, "", areaParts[1]);
+                        lp.SetText(nParam++, "", areaParts[3]);
                     }
                     sqlB += ")";
                 }
@@ -728,21 +728,21 @@ public class PrinterBook
                 string sqlB = " delete from _shape where sheet = ? and exists ";
                 sqlB += " ( select * from _prop p where p.sh = ? and p.propName = ? and _shape.sheet = p.sh ";
 
-                if (string.IsNullOrEmpty(PrintAreaTxt))
+                if (string.IsNullOrEmpty(printAreaTxt))
                 {
                     sqlB += " and ( _shape.topleftcellrow <p.r1 or _shape.topleftcellrow > p.r2 or _shape.topleftcellcol < p.c1 or _shape.topleftcellcol > p.c2 ) )";
                 }
                 else
                 {
                     int nParam = 3;
-                    foreach (string tmpJObj in PrintAreaTxt.Split(';'))
+                    foreach (string area in printAreaTxt.Split(';'))
                     {
-                        string[] tmp = tmpJObj.Split(',');
+                        string[] areaParts = area.Split(',');
                         sqlB = sqlB + " and ( _shape.topleftcellrow <? or _shape.topleftcellrow > ? or _shape.topleftcellcol < ? or _shape.topleftcellcol > ? ) ";
-                        lp.SetText(nParam++, "", tmp[0]);
-                        lp.SetText(nParam++, "", tmp[2]);
-                        lp.SetText(nParam++, "", tmp[1]);
-                        lp.SetText(nParam++, "", tmp[3]);
+                        lp.SetText(nParam++, "", areaParts[0]);
+                        lp.SetText(nParam++, "", areaParts[2]);
+                        lp.SetText(nParam++, "", areaParts[1]);
+                        lp.SetText(nParam++, "", areaParts[3]);
                     }
                     sqlB += ")";
                 }
@@ -965,7 +965,7 @@ public class PrinterBook
         int nRow = 0;
         int nCol = 0;
         double rowHeight = 0, colWidth = 0;
-        IESRecordset rsSheeet;
+        IESRecordset rsPrintArea;
 
         CLDBCommon.cESParams lp = new CLDBCommon.cESParams();
 
@@ -984,12 +984,12 @@ public class PrinterBook
                 lp.Clear();
                 lp.SetInt(0, "", nSheet);
                 lp.SetText(1, "", ESPrinterMain.gaPropName[(int)propName.PrintArea]);
-                using(rsSheeet = Database.ExecQuery(s, lp))
+                using(rsPrintArea = Database.ExecQuery(s, lp))
                 {
-                    if (!rsSheeet.eof)
+                    if (!rsPrintArea.eof)
                     {
-                        topSide = rsSheeet.get_fieldsInt("r1");
-                        leftSide = rsSheeet.get_fieldsInt("c1");
+                        topSide = rsPrintArea.get_fieldsInt("r1");
+                        leftSide = rsPrintArea.get_fieldsInt("c1");
                     }
                     else
                     {
@@ -1260,7 +1260,7 @@ public class PrinterBook
     //Create the page
     private bool setPageStaticOnce(int nSheet, ref int nPage, bool zoomAdjust, double top, double bottom, bool lineArt, bool pageZoomAdjust, bool pageFullAdjust, int zoom)
     {
-        string cs = "";
+        string s = "";
         double rHeight = 0;
         int nTotalRows;
         CLDBCommon.cESParams lp = new CLDBCommon.cESParams();
@@ -1282,18 +1282,18 @@ public class PrinterBook
         // "1000000" stands for "no forced break": no row number reaches it, so only the height
         // test can end the page. HPageBreaks is a comma list of the sheet's rows indexed by the
         // page within the sheet.
-        string curPageHeightStr = "1000000";
+        string breakRowStr = "1000000";
         if (ESPrinterMain.ghSheets[nSheet].ContainsKey("HPageBreaks"))
 	    {
-		    curPageHeightStr = ESPrinterMain.ghSheets[nSheet]["HPageBreaks"];
-            string[] breaks = curPageHeightStr.Split(',');
+		    breakRowStr = ESPrinterMain.ghSheets[nSheet]["HPageBreaks"];
+            string[] breaks = breakRowStr.Split(',');
             if (nSheetPage - 1 < breaks.Length)
             {
-                curPageHeightStr = breaks[nSheetPage - 1];
+                breakRowStr = breaks[nSheetPage - 1];
             }
             else
             {
-                curPageHeightStr = "1000000";
+                breakRowStr = "1000000";
             }
 	    }
 
@@ -1312,7 +1312,7 @@ public class PrinterBook
             lp.Clear();
             if (nSheetPage == 1)
             {
-                cs = "select sum(height) from _row where sh = ? and (section in (?,?,?))";
+                s = "select sum(height) from _row where sh = ? and (section in (?,?,?))";
                 lp.SetInt(0, "", nSheet);
                 
                 lp.SetInt(1, "", (int)esPageSection.ReportHeader);
@@ -1321,12 +1321,12 @@ public class PrinterBook
             }
             else
             {
-                cs = "select sum(height) from _row where sh = ? and (section in (?,?))";
+                s = "select sum(height) from _row where sh = ? and (section in (?,?))";
                 lp.SetInt(0, "", nSheet);
                 lp.SetInt(1, "", (int)esPageSection.PageHeader);
                 lp.SetInt(2, "", (int)esPageSection.PageFooter);
             }
-            using(IESRecordset rsRow = Database.ExecQuery(cs, lp))
+            using(IESRecordset rsRow = Database.ExecQuery(s, lp))
             {
                 rHeight = rHeight - rsRow.get_fieldsDouble(0);
             }
@@ -1335,59 +1335,59 @@ public class PrinterBook
         if (nSheetPage == 1)
         {
             lp.Clear();
-            cs = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where sh = ? and section = ?";
+            s = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where sh = ? and section = ?";
             lp.SetInt(0, "", nPage);
             // rInPage is first stored as the number of rows already in __row before this page.
             // setCellInPage later turns it into each row's position within the page.
             lp.SetInt(1, "", nTotalRows);
             lp.SetInt(2, "", nSheet);
             lp.SetInt(3, "", (int)esPageSection.ReportHeader);
-            Database.ExecSql(ref cs, lp);
+            Database.ExecSql(ref s, lp);
         }
 
-        int nRH = 0;
+        int nBreakRow = 0;
 
         if (zoomAdjust)
         {
             lp.Clear();
-            cs = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where sh= ? and section = ? ";
+            s = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where sh= ? and section = ? ";
             lp.SetInt(0, "", nPage);
             lp.SetInt(1, "", nTotalRows);
             lp.SetInt(2, "", nSheet);
             lp.SetInt(3, "", (int)esPageSection.PageHeader);
-            Database.ExecSql(ref cs, lp);
+            Database.ExecSql(ref s, lp);
             lp.Clear();
             // _height becomes a running total over the unplaced content rows up to and including
             // each row. For example, heights 20, 30, 25 give 20, 50, 75. With rHeight 60, the
             // third row is the first past the limit, so rows one and two go on this page.
-            cs = "update _row set _height =(select ifnull(sum(height),0) from _row r where r._p is null and r.sh = _row.sh and r.r <= _row.r and r.section = ?)";
-            cs += " where _p is null and sh = ? and section = ? ";
+            s = "update _row set _height =(select ifnull(sum(height),0) from _row r where r._p is null and r.sh = _row.sh and r.r <= _row.r and r.section = ?)";
+            s += " where _p is null and sh = ? and section = ? ";
             lp.SetInt(0, "", (int)esPageSection.Content);
             lp.SetInt(1, "", nSheet);
             lp.SetInt(2, "", (int)esPageSection.Content);
-            Database.ExecSql(ref cs,lp);
+            Database.ExecSql(ref s,lp);
             lp.Clear();
-            cs = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where _p is null and sh = ? and section = ? ";
+            s = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where _p is null and sh = ? and section = ? ";
             lp.SetInt(0, "", nPage);
             lp.SetInt(1, "", nTotalRows);
             lp.SetInt(2, "", nSheet);
             lp.SetInt(3, "", (int)esPageSection.Content);
             CLDBCommon.cESParams lpBreak = new CLDBCommon.cESParams();
-            lpBreak.SetText(0, "", curPageHeightStr);
+            lpBreak.SetText(0, "", breakRowStr);
             // Finds the first content row not yet placed that either pushes the running height
             // past rHeight or reaches the forced break row. That row opens the next page, so only
-            // rows before it (r < nRH) are copied to this page. If no such row exists, nRH stays
-            // 0, which means all remaining content fits on this page.
+            // rows before it (r < nBreakRow) are copied to this page. If no such row exists,
+            // nBreakRow stays 0, which means all remaining content fits on this page.
             using(IESRecordset rsRow = Database.ExecQuery("select * from _row where sh = '"+nSheet+"' and _p is null and section = "+(int)esPageSection.Content
                 +" and ( _height > "+rHeight+" or r >= ? )limit 1 ", lpBreak))
             {
                 if (!rsRow.eof)
                 {
-                    nRH = rsRow.get_fieldsInt("r");
-                    cs += " and r < ? ";
-                    lp.SetInt(4, "", nRH);
+                    nBreakRow = rsRow.get_fieldsInt("r");
+                    s += " and r < ? ";
+                    lp.SetInt(4, "", nBreakRow);
                 }
-                Database.ExecSql(ref cs, lp);
+                Database.ExecSql(ref s, lp);
             }
             if (lineArt)
             {
@@ -1395,30 +1395,30 @@ public class PrinterBook
                 {
                     // Filler before the page footer. When full-page adjustment is on and content
                     // ended on this page, room is also left for the report footer.
-                    handleFullAdjust(nSheet,nPage,rHeight,nTotalRows,((pageFullAdjust)&&(nRH==0)),esPageSection.PageFooter);
+                    handleFullAdjust(nSheet,nPage,rHeight,nTotalRows,((pageFullAdjust)&&(nBreakRow==0)),esPageSection.PageFooter);
                 }
             }
             lp.Clear();
-            cs = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where sh = ? and section = ? ";
+            s = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where sh = ? and section = ? ";
             lp.SetInt(0, "", nPage);
             lp.SetInt(1, "", nTotalRows);
             lp.SetInt(2, "", nSheet);
             lp.SetInt(3, "", (int)esPageSection.PageFooter);
-            Database.ExecSql(ref cs, lp);
+            Database.ExecSql(ref s, lp);
         }
 
         // Content finished on this page, so the report footer is placed with the same
         // running-height method. The rHeight line below leaves only the space not used by the
         // content placed on this page.
-        if (nRH == 0)
+        if (nBreakRow == 0)
         {
             if (zoomAdjust)
             {
                 lp.Clear();
-                cs = " select sum(height) from _row where sh = ? and section = ? and _p is null ";
+                s = " select sum(height) from _row where sh = ? and section = ? and _p is null ";
                 lp.SetInt(0, "", nSheet);
                 lp.SetInt(1, "", (int)esPageSection.Content);
-                using(IESRecordset rsRow = Database.ExecQuery(cs,lp))
+                using(IESRecordset rsRow = Database.ExecQuery(s,lp))
                 {
                     rHeight = rHeight - rsRow.get_fieldsDouble(0);
                 }
@@ -1436,30 +1436,30 @@ public class PrinterBook
                 }
             }
             lp.Clear();
-            cs = "update _row set _height = ( select ifnull(sum(height),0) from _row r where r._p is null and r.sh = ? and r.r <= _row.r and r.section = ?)";
-            cs += " where _p is null and sh = ? and section = ? ";
+            s = "update _row set _height = ( select ifnull(sum(height),0) from _row r where r._p is null and r.sh = ? and r.r <= _row.r and r.section = ?)";
+            s += " where _p is null and sh = ? and section = ? ";
             lp.SetInt(0, "", nSheet);
             lp.SetInt(1, "", (int)esPageSection.ReportFooter);
             lp.SetInt(2, "", nSheet);
             lp.SetInt(3, "", (int)esPageSection.ReportFooter);
-            Database.ExecSql(ref cs,lp);
+            Database.ExecSql(ref s,lp);
             lp.Clear();
-            cs = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where _p is null and sh = ? and section = ?";
+            s = " insert into __row(p,r,sh,height,rInPage)select ?,r,sh,height,? from _row where _p is null and sh = ? and section = ?";
             lp.SetInt(0, "", nPage);
             lp.SetInt(1, "", nTotalRows);
             lp.SetInt(2, "", nSheet);
             lp.SetInt(3, "", (int)esPageSection.ReportFooter);
             CLDBCommon.cESParams lpBreak = new CLDBCommon.cESParams();
-            lpBreak.SetText(0, "", curPageHeightStr);
+            lpBreak.SetText(0, "", breakRowStr);
             using(IESRecordset rsRow = Database.ExecQuery("select * from _row where _p is null and sh = '"+nSheet+"' and section = '"+(int)esPageSection.ReportFooter+"' and ( _height > '"+rHeight+"' or r >=?  ) limit 1", lpBreak))
             {
                 if (!rsRow.eof)
                 {
-                    nRH = rsRow.get_fieldsInt("r");
-                    cs = cs + " and r < " + nRH;
+                    nBreakRow = rsRow.get_fieldsInt("r");
+                    s = s + " and r < " + nBreakRow;
                 }
             }
-            Database.ExecSql(ref cs, lp);
+            Database.ExecSql(ref s, lp);
         }
         if (!setCellInPage(nPage, top, nSheet))
         {
@@ -1470,16 +1470,16 @@ public class PrinterBook
         // inserts above, because they select by "_p is null". Header and footer rows keep the page
         // where they were first placed and are still copied again on later pages, because those
         // inserts do not filter on _p.
-        cs = " update _row set _p = ? where _p is null and exists(select * from __row r where r.sh = _row.sh and r.r = _row.r) ";
+        s = " update _row set _p = ? where _p is null and exists(select * from __row r where r.sh = _row.sh and r.r = _row.r) ";
         lp.SetInt(0, "", nPage);
-        Database.ExecSql(ref cs, lp);
+        Database.ExecSql(ref s, lp);
         int page_r1 = 0;
         int page_r2 = 0;
         lp.Clear();
-        cs = "select min(r.r),max(r.r) from _row r where r._p = ? and r.sh = ?";
+        s = "select min(r.r),max(r.r) from _row r where r._p = ? and r.sh = ?";
         lp.SetInt(0, "", nPage);
         lp.SetInt(1, "", nSheet);
-        using(IESRecordset rsR_Page = Database.ExecQuery(cs, lp))
+        using(IESRecordset rsR_Page = Database.ExecQuery(s, lp))
         {
             if (!rsR_Page.eof)
             {
@@ -1491,28 +1491,28 @@ public class PrinterBook
         lp.Clear();
         // Places cells whose top row is on this page. Height sums only the rows of this page the
         // cell covers, and width sums columns c1 to c2.
-        cs = "insert into __cell(p,sh,r,c,rInPage,v,txt,fId,merged,styleId,printExp,top,left,height,width)select ?,?,r.r,col.c,r.rInPage,c.v, ";
-        cs += " c.txt,c.fId,c.merged,c.styleId,c.printExp,r.top,col.left,(select sum(height) from __row h where h.p = ? and c.sh=h.sh and c.r1 <= h.r and h.r <= c.r2) ";
-        cs += " ,(select sum(width) from _col w where w.sh = ? and c.sh = w.sh and c.c1 <= w.c and w.c <= c.c2) ";
-        cs += " from _cell c ,__row r,_col col where c.sh = r.sh and c.r1 = r.r and r.p = ? and c.sh = col.sh and c.c1 = col.c and col.sh = ? ";
+        s = "insert into __cell(p,sh,r,c,rInPage,v,txt,fId,merged,styleId,printExp,top,left,height,width)select ?,?,r.r,col.c,r.rInPage,c.v, ";
+        s += " c.txt,c.fId,c.merged,c.styleId,c.printExp,r.top,col.left,(select sum(height) from __row h where h.p = ? and c.sh=h.sh and c.r1 <= h.r and h.r <= c.r2) ";
+        s += " ,(select sum(width) from _col w where w.sh = ? and c.sh = w.sh and c.c1 <= w.c and w.c <= c.c2) ";
+        s += " from _cell c ,__row r,_col col where c.sh = r.sh and c.r1 = r.r and r.p = ? and c.sh = col.sh and c.c1 = col.c and col.sh = ? ";
         lp.SetInt(0, "", nPage);
         lp.SetInt(1, "", nSheet);
         lp.SetInt(2, "", nPage);
         lp.SetInt(3, "", nSheet);
         lp.SetInt(4, "", nPage);
         lp.SetInt(5, "", nSheet);
-        Database.ExecSql(ref cs,lp);
+        Database.ExecSql(ref s,lp);
         lp.Clear();
         // Adds cells that start above this page's first row but reach into it, such as merged
         // cells cut by a page break. They are flagged isCopy. Their height counts only this page's
         // rows, while heightAll keeps the full height over every placed row. "or ignore" keeps any
         // cell already inserted at the same key.
-        cs = "insert or ignore into __cell (p,sh,r,c,rInPage,v,txt,fId,merged,styleId,printExp,top,left,height,width,isCopy,heightAll)select ?,?,r1.r,col.c,r1.rInPage,c.v,c.txt,";
-        cs += "c.fId,c.merged,c.styleId,c.printExp,r1.top,col.left,(select sum(height) from __row h where h.p = ? and c.sh = h.sh and c.r1 <= h.r and h.r<=c.r2),";
-        cs += " (select sum(width) from _col w where w.sh = ? and c.sh = w.sh and c.c1 <= w.c and w.c <= c.c2 ),";
-        cs += "1,(select sum(height) from __row h where h.sh = ? and c.sh = h.sh and c.r1 <= h.r and h.r <= c.r2) ";
-        cs += " from _cell c,__row r1,_col col where c.sh = r1.sh and c.r1 < ? and ? <=c.r2 and r1.r = ? ";
-        cs += " and c.sh = col.sh and c.c1 = col.c and col.sh = ? ";
+        s = "insert or ignore into __cell (p,sh,r,c,rInPage,v,txt,fId,merged,styleId,printExp,top,left,height,width,isCopy,heightAll)select ?,?,r1.r,col.c,r1.rInPage,c.v,c.txt,";
+        s += "c.fId,c.merged,c.styleId,c.printExp,r1.top,col.left,(select sum(height) from __row h where h.p = ? and c.sh = h.sh and c.r1 <= h.r and h.r<=c.r2),";
+        s += " (select sum(width) from _col w where w.sh = ? and c.sh = w.sh and c.c1 <= w.c and w.c <= c.c2 ),";
+        s += "1,(select sum(height) from __row h where h.sh = ? and c.sh = h.sh and c.r1 <= h.r and h.r <= c.r2) ";
+        s += " from _cell c,__row r1,_col col where c.sh = r1.sh and c.r1 < ? and ? <=c.r2 and r1.r = ? ";
+        s += " and c.sh = col.sh and c.c1 = col.c and col.sh = ? ";
         lp.SetInt(0, "", nPage);
         lp.SetInt(1, "", nSheet);
         lp.SetInt(2, "", nPage);
@@ -1522,24 +1522,24 @@ public class PrinterBook
         lp.SetInt(6, "", page_r1);
         lp.SetInt(7, "", page_r1);
         lp.SetInt(8, "", nSheet);
-        Database.ExecSql(ref cs,lp);
-        int a = 0;
+        Database.ExecSql(ref s,lp);
+        int nRowsLeft = 0;
         lp.Clear();
-        cs = "select count(*) from _row where sh = ? and _p is null and section = ?";
+        s = "select count(*) from _row where sh = ? and _p is null and section = ?";
         lp.SetInt(0, "", nSheet);
         lp.SetInt(1, "", (int)esPageSection.Content);
-        using(IESRecordset rsRow = Database.ExecQuery(cs, lp))
+        using(IESRecordset rsRow = Database.ExecQuery(s, lp))
         {
-            a = rsRow.get_fieldsInt(0);
+            nRowsLeft = rsRow.get_fieldsInt(0);
         }
         // Returns true only while unplaced content rows remain and a break row was found.
         // Otherwise the sheet is finished.
-        if (a == 0)
+        if (nRowsLeft == 0)
         {
             return false;
         }
         // Page Break In.
-        if (nRH > 0)
+        if (nBreakRow > 0)
         {
             return true;
         }
@@ -1557,9 +1557,9 @@ public class PrinterBook
     private void handleFullAdjust(int nSheet,int nPage,double rHeight,int nTotalRows,bool bSheetEnd,esPageSection iSection)
     {
 		string s = "";
-        double csRow;
+        double fillHeight;
         CLDBCommon.cESParams lp = new CLDBCommon.cESParams();
-        csRow = rHeight;
+        fillHeight = rHeight;
         if (iSection == esPageSection.PageFooter)
         {
             s = " select sum(r1.height) from __row r1,_row r0 where r1.sh = ? and r1.p = ? and r1.sh=r0.sh and r1.r = r0.r and r0.section = ? ";
@@ -1568,7 +1568,7 @@ public class PrinterBook
             lp.SetInt(2, "", (int)esPageSection.Content);
             using (IESRecordset rsRow = Database.ExecQuery(s, lp))
             {
-                csRow -= rsRow.get_fieldsDouble(0);
+                fillHeight -= rsRow.get_fieldsDouble(0);
             }
         }
         // At the sheet end, room for the report footer is also kept. If the report footer has no
@@ -1585,11 +1585,11 @@ public class PrinterBook
                 {
                     return;
                 }
-                csRow = csRow - rsRow.get_fieldsInt(0);
+                fillHeight = fillHeight - rsRow.get_fieldsInt(0);
             }
         }
         // A zero or negative remainder means the page is already full, so nothing is added.
-        if (csRow <= 0)
+        if (fillHeight <= 0)
         {
             return;
         }
@@ -1598,23 +1598,23 @@ public class PrinterBook
         lp.SetInt(0, "", nPage);
         lp.SetInt(1, "", nSheet);
         lp.SetInt(2, "", (int)iSection);
-        double rns_r;
+        double fillRow;
         using (IESRecordset rsRow = Database.ExecQuery(s, lp))
         {
-            rns_r = rsRow.get_fieldsDouble(0);
+            fillRow = rsRow.get_fieldsDouble(0);
         }
         lp.Clear();
         s = " insert into _row(r,sh,height)values(?,?,?) ";
-        lp.SetDouble(0, "", rns_r);
+        lp.SetDouble(0, "", fillRow);
         lp.SetInt(1, "", nSheet);
-        lp.SetDouble(2, "", csRow);
+        lp.SetDouble(2, "", fillHeight);
         Database.ExecSql(ref s,lp);	//新增一行到_row
         lp.Clear();
         s = "insert into __row ( p,r,sh,height,rInPage)values(?,?,?,?,?)";
         lp.SetInt(0, "", nPage);
-        lp.SetDouble(1, "", rns_r);
+        lp.SetDouble(1, "", fillRow);
         lp.SetInt(2, "", nSheet);
-        lp.SetDouble(3, "", csRow);
+        lp.SetDouble(3, "", fillHeight);
         lp.SetInt(4, "", nTotalRows);
         Database.ExecSql(ref s,lp);	//新增一行到__row
     }
@@ -1813,32 +1813,31 @@ public class PrinterBook
 
         using(IESRecordset rs1 = Database.ExecQuery("select displayValue from _prop p where p.propType = 1 and displayValue like '%SumInPage(%' group by displayValue"))
         {
-            Dictionary<int,string> h_rep_print = new Dictionary<int, string>();
+            Dictionary<int,string> doneFldIds = new Dictionary<int, string>();
             while (!rs1.eof)
             {
                 strRepPrint = rs1.get_fieldsText(0);
                 // Only the first "[SumInPage(" in each displayValue is read, and the text up to
                 // ")" must be an integer field id, otherwise int.Parse throws. Each id is handled
                 // once.
-                int tmpA = strRepPrint.IndexOf("[SumInPage(");
-                if (tmpA != -1)
+                int pos = strRepPrint.IndexOf("[SumInPage(");
+                if (pos != -1)
                 {
-                    strRepPrint = strRepPrint.Substring(tmpA + "[SumInPage(".Length);
-                    tmpA = strRepPrint.IndexOf(")");
-                    int tmpB = int.Parse(strRepPrint.Substring(0, tmpA));
-                    if (!h_rep_print.ContainsKey(tmpB))
+                    strRepPrint = strRepPrint.Substring(pos + "[SumInPage(".Length);
+                    pos = strRepPrint.IndexOf(")");
+                    int fldId = int.Parse(strRepPrint.Substring(0, pos));
+                    if (!doneFldIds.ContainsKey(fldId))
                     {
-                        h_rep_print.Add(tmpB, "");
-                        int rep_fldId = tmpB;
-                        string tmpstr = "SumInPage("+rep_fldId+")";
+                        doneFldIds.Add(fldId, "");
+                        string sumToken = "SumInPage("+fldId+")";
                         s = " update __cell set txt = (select ";
                         s = s+" replace(replace(replace(replace(displayValue,'[PageNumber]',__cell.p),'[TotalPage]', "+book.PagesNum+"),'[PrintTime]','"+DateTime.Now.ToString()+"'),'[";
                         // The sum covers the values of that field's cells on the same page, with
                         // null counted as 0. The other placeholders are filled again in the same
                         // statement.
-                        s += tmpstr + "]', sum(ifnull(c.v,0)) )";
-                        s = s+"      from _prop p,__cell c where p.propType=1 and displayValue like '%"+tmpstr+"%' and p.sh=__cell.sh and p.r1=__cell.r and p.c1=__cell.c and c.fId='"+rep_fldId+"' and c.sh=__cell.sh and c.p=__cell.p )";
-                        s += " where exists (select * from _prop p where p.propType=1 and displayValue like '%" + tmpstr + "%' and p.sh=__cell.sh and p.r1=__cell.r and p.c1=__cell.c )";
+                        s += sumToken + "]', sum(ifnull(c.v,0)) )";
+                        s = s+"      from _prop p,__cell c where p.propType=1 and displayValue like '%"+sumToken+"%' and p.sh=__cell.sh and p.r1=__cell.r and p.c1=__cell.c and c.fId='"+fldId+"' and c.sh=__cell.sh and c.p=__cell.p )";
+                        s += " where exists (select * from _prop p where p.propType=1 and displayValue like '%" + sumToken + "%' and p.sh=__cell.sh and p.r1=__cell.r and p.c1=__cell.c )";
                         Database.ExecSql(ref s);
                     }
                 }
