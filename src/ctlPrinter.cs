@@ -84,12 +84,12 @@ public class ctlPrinter : UserControl, IObjectSafety
             _Options = temps[0];
             if (temps.Length > 1)
             {
-                _PrintNow = temps[1] == "0" ? false : true;
-                _OptionsFinded = true;
+                _PrintNow = temps[1] != "0";
+                _OptionsFound = true;
             }
             else
             {
-                _OptionsFinded = false;
+                _OptionsFound = false;
             }
             LayoutView(_PrintNow);
         }
@@ -107,7 +107,7 @@ public class ctlPrinter : UserControl, IObjectSafety
         }
     }
     clsPrinter Print = new clsPrinter();
-    PrinterBook b = new PrinterBook();
+    PrinterBook book = new PrinterBook();
     int _App = 0;
     public int App
     {
@@ -138,7 +138,7 @@ public class ctlPrinter : UserControl, IObjectSafety
             return _PrintNow;
         }
     }
-    bool _OptionsFinded;
+    bool _OptionsFound;
     private float _SplashWidth;
     public float SplashWidth
     {
@@ -212,7 +212,7 @@ public class ctlPrinter : UserControl, IObjectSafety
         InitializeComponent();
         Print.MessageBox = msg;
         Print.popupMsg = popupMsg;
-        b.popupMsg = popupMsg;
+        book.popupMsg = popupMsg;
         ESPrinterMain.Printer = new PrintDocument();
         ESPrinterMain.Printer.PrintPage += new PrintPageEventHandler(mnPrinter_Print);
         ESPrinterMain.Printer.QueryPageSettings += new System.Drawing.Printing.QueryPageSettingsEventHandler(printDoc_QueryPageSettings);
@@ -274,115 +274,115 @@ public class ctlPrinter : UserControl, IObjectSafety
 
     private void mnPrinterSetup()
     {
-        XmlDocument doc0 = new XmlDocument();
+        XmlDocument doc = new XmlDocument();
         if (!File.Exists(RootPath + @"\print.xml")) return;
         try
         {
-            doc0.Load(RootPath + @"\print.xml");
+            doc.Load(RootPath + @"\print.xml");
         }
         catch (Exception err)
         {
             throw err;
         }
-        XmlElement docRoot0 = doc0.DocumentElement;
+        XmlElement docRoot = doc.DocumentElement;
 
-        doc0.LoadXml(_PropXml);
-        XmlElement rtMemoRoot0 = (XmlElement)doc0.DocumentElement.SelectSingleNode("RT");
-        string rt0 = rtMemoRoot0.GetAttribute("RtId");
+        doc.LoadXml(_PropXml);
+        XmlElement rtMemoRoot = (XmlElement)doc.DocumentElement.SelectSingleNode("RT");
+        string rt = rtMemoRoot.GetAttribute("RtId");
 
-        if (docRoot0.SelectSingleNode(string.Format("rt[@id='{0}']", rt0)) == null) return;
-        docRoot0 = (XmlElement)docRoot0.SelectSingleNode(string.Format("rt[@id='{0}']", rt0));
-        string pt = docRoot0.GetAttribute("printer");
+        if (docRoot.SelectSingleNode(string.Format("rt[@id='{0}']", rt)) == null) return;
+        docRoot = (XmlElement)docRoot.SelectSingleNode(string.Format("rt[@id='{0}']", rt));
+        string pt = docRoot.GetAttribute("printer");
         if (string.IsNullOrEmpty(pt))
             pt = ESPrinterMain.Printer.PrinterSettings.PrinterName;
-        rtMemoRoot0.SetAttribute("Printer", pt);
+        rtMemoRoot.SetAttribute("Printer", pt);
 
-        for (int j0 = 0; j0 < System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count; j0++)
+        for (int j = 0; j < System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count; j++)
         {
-            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters[j0] == pt)
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters[j] == pt)
             {
                 ESPrinterMain.Printer.PrinterSettings.PrinterName = pt;
                 break;
             }
         }
 
-        string orientation0 = "";
-        int shj0 = 0;
-        for (int j0 = 0; j0 < docRoot0.ChildNodes.Count; j0++)
+        string orientation = "";
+        int shj = 0;
+        for (int j = 0; j < docRoot.ChildNodes.Count; j++)
         {
 
-            string paper0 = "";
-            int papersize0 = 0;
-            string margin0 = "";
-            string ignorecolor0 = "";
-            int paperwidth0 = 0;
-            int paperheight0 = 0;
-            XmlElement ss0 = (XmlElement)docRoot0.ChildNodes[j0];
-            if (!string.IsNullOrEmpty(ss0.GetAttribute("no")))
-                shj0 = int.Parse(ss0.GetAttribute("no"));
-            for (int k0 = 0; k0 < ss0.ChildNodes.Count; k0++)
+            string paper = "";
+            int papersize = 0;
+            string margin = "";
+            string ignorecolor = "";
+            int paperwidth = 0;
+            int paperheight = 0;
+            XmlElement shNode = (XmlElement)docRoot.ChildNodes[j];
+            if (!string.IsNullOrEmpty(shNode.GetAttribute("no")))
+                shj = int.Parse(shNode.GetAttribute("no"));
+            for (int k = 0; k < shNode.ChildNodes.Count; k++)
             {
-                XmlElement s0 = (XmlElement)ss0.ChildNodes[k0];
-                switch (s0.GetAttribute("name"))
+                XmlElement pNode = (XmlElement)shNode.ChildNodes[k];
+                switch (pNode.GetAttribute("name"))
                 {
                     case "paper":
-                        paper0 = s0.GetAttribute("value");
+                        paper = pNode.GetAttribute("value");
                         break;
                     case "papersize":
-                        papersize0 = int.Parse(s0.GetAttribute("value"));
+                        papersize = int.Parse(pNode.GetAttribute("value"));
                         break;
                     case "margin":
-                        margin0 = s0.GetAttribute("value");
+                        margin = pNode.GetAttribute("value");
                         break;
                     case "orientation":
-                        orientation0 = s0.GetAttribute("value");
+                        orientation = pNode.GetAttribute("value");
                         break;
                     case "ignorecolor":
-                        ignorecolor0 = s0.GetAttribute("value");
+                        ignorecolor = pNode.GetAttribute("value");
                         break;
                     case "paperwidth":
-                        paperwidth0 = int.Parse(s0.GetAttribute("value"));
+                        paperwidth = int.Parse(pNode.GetAttribute("value"));
                         break;
                     case "paperheight":
-                        paperheight0 = int.Parse(s0.GetAttribute("value"));
+                        paperheight = int.Parse(pNode.GetAttribute("value"));
                         break;
                     default:
                         break;
                 }
             }
 
-            if (rtMemoRoot0.SelectSingleNode(string.Format("Sheet[@sh='{0}']", shj0)) != null)
+            if (rtMemoRoot.SelectSingleNode(string.Format("Sheet[@sh='{0}']", shj)) != null)
             {
 
-                XmlElement t0 = (XmlElement)rtMemoRoot0.SelectSingleNode(string.Format("Sheet[@sh='{0}']", shj0));
-                UpdateAttr(t0, "PaperName", paper0);
-                UpdateAttr(t0, "PaperSize", papersize0);
-                UpdateAttr(t0, "Margin", margin0);
-                UpdateAttr(t0, "Orientation", orientation0);
-                UpdateAttr(t0, "IgnoreColor", ignorecolor0);
-                UpdateAttr(t0, "PaperWidth", paperwidth0);
-                UpdateAttr(t0, "PaperHeight", paperheight0);
+                XmlElement sheet = (XmlElement)rtMemoRoot.SelectSingleNode(string.Format("Sheet[@sh='{0}']", shj));
+                UpdateAttr(sheet, "PaperName", paper);
+                UpdateAttr(sheet, "PaperSize", papersize);
+                UpdateAttr(sheet, "Margin", margin);
+                UpdateAttr(sheet, "Orientation", orientation);
+                UpdateAttr(sheet, "IgnoreColor", ignorecolor);
+                UpdateAttr(sheet, "PaperWidth", paperwidth);
+                UpdateAttr(sheet, "PaperHeight", paperheight);
             }
         }
-        _PropXml = rtMemoRoot0.ParentNode.OuterXml;
+        _PropXml = rtMemoRoot.ParentNode.OuterXml;
     }
 
     private void ClosePrinter(bool flag)
     {
         LocalDB.CreateTab();
-        b.App = _App;
-        b.TpXml = _TpXml;
-        b.RcXml = _RcXml;
-        b.PropXml = _PropXml;
-        b.ShapeXml = _ShapeXml;
-        b.Options = _Options;
-        b.RootPath = RootPath;
-        if (!b.tbInit(App))
+        book.App = _App;
+        book.TpXml = _TpXml;
+        book.RcXml = _RcXml;
+        book.PropXml = _PropXml;
+        book.ShapeXml = _ShapeXml;
+        book.Options = _Options;
+        book.RootPath = RootPath;
+        if (!book.tbInit(App))
         {
-            throw new Exception(b.ErrDesc);
+            throw new Exception(book.ErrDesc);
         }
 
-        Print.PageNum = b.PagesNum();
+        Print.PageNum = book.PagesNum();
         Print.Options = _Options;
         Print.ResetCurPage();
         Preview(flag);
@@ -390,7 +390,7 @@ public class ctlPrinter : UserControl, IObjectSafety
         {
             bool tbPrinted = mnPrintDoc();
             lblMsg.Visible = false;
-            if (tbPrinted && !_OptionsFinded)
+            if (tbPrinted && !_OptionsFound)
             {
                 MessageBox.Show(ResourceExternal.Name(22615), ResourceExternal.Name(14));
             }
@@ -475,7 +475,7 @@ public class ctlPrinter : UserControl, IObjectSafety
         }
         else
         {
-            XmlElement xe = (XmlElement)prop.OwnerDocument.CreateElement("Prop");
+            XmlElement xe = prop.OwnerDocument.CreateElement("Prop");
             xe.SetAttribute("PropType", "0");
             xe.SetAttribute("PropName", atName);
             xe.SetAttribute("PropValue1", atValue.ToString());
@@ -492,15 +492,15 @@ public class ctlPrinter : UserControl, IObjectSafety
         {
             if (prop.SelectSingleNode(string.Format("Prop[@PropName='{0}']", atName)).Attributes.GetNamedItem("PropValue1") != null)
             {
-                prop.SelectSingleNode(string.Format("Prop[@PropName='{0}']", atName)).Attributes.GetNamedItem("PropValue1").Value = atValue.ToString();
+                prop.SelectSingleNode(string.Format("Prop[@PropName='{0}']", atName)).Attributes.GetNamedItem("PropValue1").Value = atValue;
             }
         }
         else
         {
-            XmlElement xe = (XmlElement)prop.OwnerDocument.CreateElement("Prop");
+            XmlElement xe = prop.OwnerDocument.CreateElement("Prop");
             xe.SetAttribute("PropType", "0");
             xe.SetAttribute("PropName", atName);
-            xe.SetAttribute("PropValue1", atValue.ToString());
+            xe.SetAttribute("PropValue1", atValue);
             xe.SetAttribute("PropValue2", "");
             xe.SetAttribute("DisplayValue", "");
             prop.AppendChild(xe);
@@ -613,13 +613,13 @@ public class ctlPrinter : UserControl, IObjectSafety
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(_TpXml);
         XmlNode node;
-        var s = new ESPrinter3.frmRun_PrintConfig();
-        string shapes = "";
+        var frm = new ESPrinter3.frmRun_PrintConfig();
+        string sheets = "";
 
         if (Options.EndsWith("1"))
         {
             node = doc.DocumentElement.SelectSingleNode("WebContent/bk/sh");
-            if (node != null) shapes = ((XmlElement)node).GetAttribute("i") + "," + ((XmlElement)node).GetAttribute("n");
+            if (node != null) sheets = ((XmlElement)node).GetAttribute("i") + "," + ((XmlElement)node).GetAttribute("n");
         }
         else
         {
@@ -627,14 +627,14 @@ public class ctlPrinter : UserControl, IObjectSafety
             for (int i = 0; i < nodes.Count; i++)
             {
                 node = nodes.Item(i);
-                Pubfunc.f_appItemToList(((XmlElement)node).GetAttribute("i") + "," + ((XmlElement)node).GetAttribute("n"), ref shapes, ",");
+                Pubfunc.f_appItemToList(((XmlElement)node).GetAttribute("i") + "," + ((XmlElement)node).GetAttribute("n"), ref sheets, ",");
             }
         }
 
 
 
         string prop = _PropXml;
-        if (s.ShowAndReturn(ref prop, ref shapes) == System.Windows.Forms.DialogResult.Cancel) return;
+        if (frm.ShowAndReturn(ref prop, ref sheets) == System.Windows.Forms.DialogResult.Cancel) return;
 
         _PropXml = prop;
 
@@ -642,104 +642,104 @@ public class ctlPrinter : UserControl, IObjectSafety
         XmlNode rtMemoRoot = doc.DocumentElement.SelectSingleNode("RT");
         string rt = ((XmlElement)rtMemoRoot).GetAttribute("RtId");
 
-        XmlElement rt1 = doc.CreateElement("rt");
-        rt1.SetAttribute("id", rt);
+        XmlElement rtNode = doc.CreateElement("rt");
+        rtNode.SetAttribute("id", rt);
         if (!string.IsNullOrEmpty(((XmlElement)rtMemoRoot).GetAttribute("Printer")))
-            rt1.SetAttribute("printer", ((XmlElement)rtMemoRoot).GetAttribute("Printer"));
+            rtNode.SetAttribute("printer", ((XmlElement)rtMemoRoot).GetAttribute("Printer"));
         for (int j = 0; j < rtMemoRoot.ChildNodes.Count; j++)
         {
             node = rtMemoRoot.ChildNodes[j];
             int shj = int.Parse(((XmlElement)node).GetAttribute("sh"));
-            XmlElement s1 = doc.CreateElement("sh");
-            s1.SetAttribute("no", shj.ToString());
+            XmlElement shNode = doc.CreateElement("sh");
+            shNode.SetAttribute("no", shj.ToString());
             if (node.SelectSingleNode("Prop[@PropName='PaperName']") != null)
             {
-                XmlElement e0 = doc.CreateElement("p");
-                e0.SetAttribute("name", "paper");
+                XmlElement pNode = doc.CreateElement("p");
+                pNode.SetAttribute("name", "paper");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperName']").Attributes.GetNamedItem("PropValue1") != null)
                 {
-                    e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperName']").Attributes.GetNamedItem("PropValue1").Value);
+                    pNode.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperName']").Attributes.GetNamedItem("PropValue1").Value);
                 }
-                s1.AppendChild(e0);
-                e0 = doc.CreateElement("p");
-                e0.SetAttribute("name", "papersize");
+                shNode.AppendChild(pNode);
+                pNode = doc.CreateElement("p");
+                pNode.SetAttribute("name", "papersize");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperSize']")?.Attributes.GetNamedItem("PropValue1") != null)
                 {
-                    e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperSize']").Attributes.GetNamedItem("PropValue1").Value);
-                    s1.AppendChild(e0);
+                    pNode.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperSize']").Attributes.GetNamedItem("PropValue1").Value);
+                    shNode.AppendChild(pNode);
                 }
             }
             if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Margin']") != null)
             {
-                XmlElement e0 = doc.CreateElement("p");
-                e0.SetAttribute("name", "margin");
+                XmlElement pNode = doc.CreateElement("p");
+                pNode.SetAttribute("name", "margin");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Margin']").Attributes.GetNamedItem("PropValue1") != null)
                 {
-                    e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Margin']").Attributes.GetNamedItem("PropValue1").Value);
+                    pNode.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Margin']").Attributes.GetNamedItem("PropValue1").Value);
                 }
-                s1.AppendChild(e0);
+                shNode.AppendChild(pNode);
             }
             if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Orientation']") != null)
             {
-                XmlElement e0 = doc.CreateElement("p");
-                e0.SetAttribute("name", "orientation");
+                XmlElement pNode = doc.CreateElement("p");
+                pNode.SetAttribute("name", "orientation");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Orientation']").Attributes.GetNamedItem("PropValue1") != null)
                 {
-                    e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Orientation']").Attributes.GetNamedItem("PropValue1").Value);
+                    pNode.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='Orientation']").Attributes.GetNamedItem("PropValue1").Value);
                 }
-                s1.AppendChild(e0);
+                shNode.AppendChild(pNode);
             }
             if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='IgnoreColor']") != null)
             {
-                XmlElement e0 = doc.CreateElement("p");
-                e0.SetAttribute("name", "ignorecolor");
+                XmlElement pNode = doc.CreateElement("p");
+                pNode.SetAttribute("name", "ignorecolor");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='IgnoreColor']").Attributes.GetNamedItem("PropValue1") != null)
                 {
-                    e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='IgnoreColor']").Attributes.GetNamedItem("PropValue1").Value);
+                    pNode.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='IgnoreColor']").Attributes.GetNamedItem("PropValue1").Value);
                 }
-                s1.AppendChild(e0);
+                shNode.AppendChild(pNode);
             }
             if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperWidth']") != null)
             {
-                XmlElement e0 = doc.CreateElement("p");
-                e0.SetAttribute("name", "paperwidth");
+                XmlElement pNode = doc.CreateElement("p");
+                pNode.SetAttribute("name", "paperwidth");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperWidth']").Attributes.GetNamedItem("PropValue1") != null)
                 {
-                    e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperWidth']").Attributes.GetNamedItem("PropValue1").Value);
+                    pNode.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperWidth']").Attributes.GetNamedItem("PropValue1").Value);
                 }
-                s1.AppendChild(e0);
+                shNode.AppendChild(pNode);
             }
             if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperHeight']") != null)
             {
-                XmlElement e0 = doc.CreateElement("op");
-                e0.SetAttribute("name", "paperheight");
+                XmlElement pNode = doc.CreateElement("op");
+                pNode.SetAttribute("name", "paperheight");
                 if (rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperHeight']").Attributes.GetNamedItem("PropValue1") != null)
                 {
-                    e0.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperHeight']").Attributes.GetNamedItem("PropValue1").Value);
+                    pNode.SetAttribute("value", rtMemoRoot.ChildNodes[j].SelectSingleNode("Prop[@PropName='PaperHeight']").Attributes.GetNamedItem("PropValue1").Value);
                 }
-                s1.AppendChild(e0);
+                shNode.AppendChild(pNode);
             }
-            rt1.AppendChild(s1);
+            rtNode.AppendChild(shNode);
         }
 
         if (!File.Exists(RootPath + @"\print.xml"))
         {
-            XmlDocument doc0 = new XmlDocument();
-            node = doc0.AppendChild(doc0.CreateElement("rts"));
-            node.AppendChild(doc0.ImportNode(rt1, true));
-            doc0.Save(RootPath + @"\print.xml");
+            XmlDocument printDoc = new XmlDocument();
+            node = printDoc.AppendChild(printDoc.CreateElement("rts"));
+            node.AppendChild(printDoc.ImportNode(rtNode, true));
+            printDoc.Save(RootPath + @"\print.xml");
         }
         else
         {
-            XmlDocument doc0 = new XmlDocument();
-            doc0.Load(RootPath + @"\print.xml");
-            node = doc0.DocumentElement.SelectSingleNode("rt[@id='" + rt + "']");
+            XmlDocument printDoc = new XmlDocument();
+            printDoc.Load(RootPath + @"\print.xml");
+            node = printDoc.DocumentElement.SelectSingleNode("rt[@id='" + rt + "']");
             if (node != null)
             {
-                doc0.DocumentElement.RemoveChild(node);
+                printDoc.DocumentElement.RemoveChild(node);
             }
-            doc0.DocumentElement.AppendChild(doc0.ImportNode(rt1, true));
-            doc0.Save(RootPath + @"\print.xml");
+            printDoc.DocumentElement.AppendChild(printDoc.ImportNode(rtNode, true));
+            printDoc.Save(RootPath + @"\print.xml");
         }
 
         mnPrinterSetup();
@@ -783,10 +783,9 @@ public class ctlPrinter : UserControl, IObjectSafety
 
     private void btnDumpDB_Click(object sender, EventArgs e)
     {
-        string str = "";
-        str = RootPath + "\\PrinterBook.db";
-        if (SqliteCopyData(LocalDB.Database, str))
-            MessageBox.Show(str + " 已导出");
+        string path = RootPath + "\\PrinterBook.db";
+        if (SqliteCopyData(LocalDB.Database, path))
+            MessageBox.Show(path + " 已导出");
     }
     /// <summary>
     /// ofd only string file pathname. accept specail only .db
@@ -827,7 +826,6 @@ public class ctlPrinter : UserControl, IObjectSafety
                     rec = new CLDBCommon.cESParams();
 
                     // CreateTable.
-                    dt1.get_fieldsText("type");
                     strtableName = dt1.get_fieldsText("name");
                     strsql = dt1.get_fieldsText("sql", "");
                     //Duplicated column name: 'tableVer'
