@@ -57,7 +57,7 @@ namespace ESPrinter3
         private NumericUpDown txtMarginR;
         private NumericUpDown txtMarginL;
         private string strResult = "";        //对话框返回的参数
-        private string strProp = "";
+        private string strSheets = "";
 
         private Dictionary<string, string> shs = new Dictionary<string, string>();
         private List<XmlNode> sheetNodes = new List<XmlNode>();      //cboSheet 各项对应的 Sheet 节点
@@ -70,7 +70,7 @@ namespace ESPrinter3
         public DialogResult ShowAndReturn(ref string prop, ref string printSheet)
         {
             strResult = prop;
-            strProp = printSheet;
+            strSheets = printSheet;
             ShowDialog();
             // On cancel, strResult still holds the input, so prop comes back unchanged.
             prop = strResult;
@@ -127,7 +127,7 @@ namespace ESPrinter3
             cboSheet.Items.Clear();
             sheetNodes.Clear();
             shs.Clear();
-            string[] strShs = strProp.Split(',');
+            string[] strShs = strSheets.Split(',');
             // Sheet pairs come as "key,name,key,name"; a trailing key with no name is skipped
             // because the loop needs both i and i + 1. A key listed twice makes Dictionary.Add
             // throw.
@@ -154,9 +154,9 @@ namespace ESPrinter3
         private void cboSheet_SelectedIndexChanged(object sender, EventArgs e)
         {
             //加载当前说明书
-            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
+            XmlNode sheetNode = sheetNodes[cboSheet.SelectedIndex];
             //打印方向
-            XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Orientation']");
+            XmlNode mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='Orientation']");
             XmlElement mxElement;
             if (mxVProp != null)
             {
@@ -174,7 +174,7 @@ namespace ESPrinter3
 
             optHOrientation.Checked = !optVOrientation.Checked;
 
-            mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Margin']");
+            mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='Margin']");
             if (mxVProp != null)
             {
                 mxElement = (XmlElement)(mxVProp);
@@ -199,7 +199,7 @@ namespace ESPrinter3
             }
 
             //单色打印
-            mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='IgnoreColor']");
+            mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='IgnoreColor']");
             if (mxVProp != null)
             {
                 mxElement = (XmlElement)(mxVProp);
@@ -212,12 +212,12 @@ namespace ESPrinter3
             }
 
             //纸张
-            mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='PaperName']");
+            mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='PaperName']");
             if (mxVProp != null)
             {
                 mxElement = (XmlElement)(mxVProp);
                 txtPaperSize.Text = mxElement.GetAttribute("PropValue1");
-                mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='PaperHeight']");
+                mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='PaperHeight']");
                 if (mxVProp != null)
                 {
                     mxElement = (XmlElement)(mxVProp);
@@ -225,7 +225,7 @@ namespace ESPrinter3
                     // "##.00" format drops a leading zero, so 0.5 shows as ".50".
                     txtPaperHeight.Text = (double.Parse(mxElement.GetAttribute("PropValue1")) / 100).ToString("##.00");
                 }
-                mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='PaperWidth']");
+                mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='PaperWidth']");
                 if (mxVProp != null)
                 {
                     mxElement = (XmlElement)(mxVProp);
@@ -234,7 +234,7 @@ namespace ESPrinter3
             }
             else
             {
-                mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='PaperSize']");
+                mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='PaperSize']");
                 if (mxVProp != null)
                 {
                     mxElement = (XmlElement)(mxVProp);
@@ -264,7 +264,7 @@ namespace ESPrinter3
             string mZoomType = "";
             string mFitToPagesWide = "";
             string mFitToPagesTall = "";
-            mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Zoom']");
+            mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='Zoom']");
             if (mxVProp != null)
             {
                 mxElement = (XmlElement)(mxVProp);
@@ -275,7 +275,7 @@ namespace ESPrinter3
                 mZoomType = "100";
             }
 
-            mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='FitToPagesWide']");
+            mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='FitToPagesWide']");
             if (mxVProp != null)
             {
                 mxElement = (XmlElement)(mxVProp);
@@ -286,7 +286,7 @@ namespace ESPrinter3
                 mFitToPagesWide = "0";
             }
 
-            mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='FitToPagesTall']");
+            mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='FitToPagesTall']");
             if (mxVProp != null)
             {
                 mxElement = (XmlElement)(mxVProp);
@@ -325,12 +325,12 @@ namespace ESPrinter3
             Set_Zoom();
         }
 
-        private void optVOrientation_Click(object sender, EventArgs e)
+        private void optOrientation_Click(object sender, EventArgs e)
         {
             //加载当前说明书
-            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
+            XmlNode sheetNode = sheetNodes[cboSheet.SelectedIndex];
             //打印方向
-            XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Orientation']");
+            XmlNode mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='Orientation']");
             XmlElement mxElement;
             if (mxVProp != null)
             {
@@ -341,17 +341,17 @@ namespace ESPrinter3
             }
             else
             {
-                mxElement = CurrPORT.OwnerDocument.CreateElement("Prop");
+                mxElement = sheetNode.OwnerDocument.CreateElement("Prop");
                 mxElement.SetAttribute("PropType", "0");
                 mxElement.SetAttribute("PropName", "Orientation");
                 mxElement.SetAttribute("PropValue1", optVOrientation.Checked ? "1" : "2");
                 mxElement.SetAttribute("PropValue2", "");
                 mxElement.SetAttribute("DisplayValue", "");
-                CurrPORT.AppendChild(mxElement);
+                sheetNode.AppendChild(mxElement);
             }
         }
 
-        private void txtMarginT_ValueChanged(object sender, EventArgs e)
+        private void txtMargin_ValueChanged(object sender, EventArgs e)
         {
             double mwMarginL = (double)txtMarginL.Value;
             double mwMarginT = (double)txtMarginT.Value;
@@ -360,9 +360,9 @@ namespace ESPrinter3
 
             //加载当前说明书
 
-            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
+            XmlNode sheetNode = sheetNodes[cboSheet.SelectedIndex];
 
-            XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Margin']");
+            XmlNode mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='Margin']");
             XmlElement mxElement;
             if (mxVProp != null)
             {
@@ -377,14 +377,14 @@ namespace ESPrinter3
             }
             else
             {
-                mxElement = CurrPORT.OwnerDocument.CreateElement("Prop");
+                mxElement = sheetNode.OwnerDocument.CreateElement("Prop");
                 mxElement.SetAttribute("PropType", "0");
                 mxElement.SetAttribute("PropName", "Margin");
                 mxElement.SetAttribute("PropValue1", (mwMarginL / 0.035) + "|" + (mwMarginT / 0.035) + "|" + (mwMarginR / 0.035) + "|" +
                     (mwMarginB / 0.035));
                 mxElement.SetAttribute("PropValue2", "");
                 mxElement.SetAttribute("DisplayValue", "");
-                CurrPORT.AppendChild(mxElement);
+                sheetNode.AppendChild(mxElement);
             }
         }
 
@@ -393,9 +393,9 @@ namespace ESPrinter3
         {
             //加载当前说明书
 
-            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
+            XmlNode sheetNode = sheetNodes[cboSheet.SelectedIndex];
 
-            XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='IgnoreColor']");
+            XmlNode mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='IgnoreColor']");
             XmlElement mxElement;
             if (mxVProp != null)
             {
@@ -404,7 +404,7 @@ namespace ESPrinter3
             }
             else
             {
-                mxElement = CurrPORT.OwnerDocument.CreateElement("Prop");
+                mxElement = sheetNode.OwnerDocument.CreateElement("Prop");
                 mxElement.SetAttribute("PropType", "0");
                 mxElement.SetAttribute("PropName", "IgnoreColor");
                 // The first click on a sheet with no IgnoreColor property always writes "0",
@@ -413,7 +413,7 @@ namespace ESPrinter3
                 mxElement.SetAttribute("PropValue1", "0");
                 mxElement.SetAttribute("PropValue2", "");
                 mxElement.SetAttribute("DisplayValue", "");
-                CurrPORT.AppendChild(mxElement);
+                sheetNode.AppendChild(mxElement);
             }
         }
 
@@ -439,25 +439,25 @@ namespace ESPrinter3
                 txtPaperHeight.Text = Math.Round((double)(mPS.Height / 100f * 2.54f), 1).ToString("0.00");
 
                 //加载当前说明书
-                XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
+                XmlNode sheetNode = sheetNodes[cboSheet.SelectedIndex];
                 //纸张
-                if (Set_PaperProp(CurrPORT, "PaperName", txtPaperSize.Text))
+                if (Set_PaperProp(sheetNode, "PaperName", txtPaperSize.Text))
                 {
                     txtPaperSize.Tag = "";
                 }
-                Set_PaperProp(CurrPORT, "PaperSize", mPS.RawKind.ToString());
+                Set_PaperProp(sheetNode, "PaperSize", mPS.RawKind.ToString());
                 // The stored width is hundredths of an inch multiplied by 2.54, which gives
                 // hundredths of a centimetre. For example, 827 becomes 2100.58, stored as "2101".
                 // Load divides by 100, giving "21.01".
-                Set_PaperProp(CurrPORT, "PaperWidth", Math.Round((double)(mPS.Width * 2.54f), 0).ToString());
-                Set_PaperProp(CurrPORT, "PaperHeight", Math.Round((double)(mPS.Height * 2.54f), 0).ToString());
+                Set_PaperProp(sheetNode, "PaperWidth", Math.Round((double)(mPS.Width * 2.54f), 0).ToString());
+                Set_PaperProp(sheetNode, "PaperHeight", Math.Round((double)(mPS.Height * 2.54f), 0).ToString());
             }
         }
 
         //设置纸张属性，属性已存在时返回true
-        private bool Set_PaperProp(XmlNode CurrPORT, string propName, string propValue)
+        private bool Set_PaperProp(XmlNode sheetNode, string propName, string propValue)
         {
-            XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='" + propName + "']");
+            XmlNode mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='" + propName + "']");
             XmlElement mxElement;
             if (mxVProp != null)
             {
@@ -465,13 +465,13 @@ namespace ESPrinter3
                 mxElement.SetAttribute("PropValue1", propValue);
                 return true;
             }
-            mxElement = CurrPORT.OwnerDocument.CreateElement("Prop");
+            mxElement = sheetNode.OwnerDocument.CreateElement("Prop");
             mxElement.SetAttribute("PropType", "0");
             mxElement.SetAttribute("PropName", propName);
             mxElement.SetAttribute("PropValue1", propValue);
             mxElement.SetAttribute("PropValue2", "");
             mxElement.SetAttribute("DisplayValue", "");
-            CurrPORT.AppendChild(mxElement);
+            sheetNode.AppendChild(mxElement);
             return false;
         }
 
@@ -506,64 +506,64 @@ namespace ESPrinter3
 
         private void Set_Zoom()
         {
-            XmlNode CurrPORT = sheetNodes[cboSheet.SelectedIndex];
+            XmlNode sheetNode = sheetNodes[cboSheet.SelectedIndex];
 
-            XmlNode mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='Zoom']");
+            XmlNode mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='Zoom']");
             XmlElement mxElement;
             if (mxVProp != null)
             {
                 mxElement = (XmlElement)(mxVProp);
                 // Outside percent mode, Zoom is written as "0". Load reads that back as
                 // fit-to-pages mode.
-                mxElement.SetAttribute("PropValue1", rdoZoomType1.Checked ? (string.IsNullOrEmpty(txtZoom.Text.ToString()) ? "0" : txtZoom.Text.ToString()) : "0");
+                mxElement.SetAttribute("PropValue1", rdoZoomType1.Checked ? (string.IsNullOrEmpty(txtZoom.Text) ? "0" : txtZoom.Text) : "0");
             }
             else
             {
-                mxElement = CurrPORT.OwnerDocument.CreateElement("Prop");
+                mxElement = sheetNode.OwnerDocument.CreateElement("Prop");
                 mxElement.SetAttribute("PropType", "0");
                 mxElement.SetAttribute("PropName", "Zoom");
-                mxElement.SetAttribute("PropValue1", rdoZoomType1.Checked ? (string.IsNullOrEmpty(txtZoom.Text.ToString()) ? "0" : txtZoom.Text.ToString()) : "0");
+                mxElement.SetAttribute("PropValue1", rdoZoomType1.Checked ? (string.IsNullOrEmpty(txtZoom.Text) ? "0" : txtZoom.Text) : "0");
                 mxElement.SetAttribute("PropValue2", "");
                 mxElement.SetAttribute("DisplayValue", "");
-                CurrPORT.AppendChild(mxElement);
+                sheetNode.AppendChild(mxElement);
             }
 
             // FitToPages values are written only in fit mode. In percent mode, any values already
             // stored stay unchanged.
             if (this.rdoZoomType2.Checked)
             {
-                mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='FitToPagesWide']");
+                mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='FitToPagesWide']");
                 if (mxVProp != null)
                 {
                     mxElement = (XmlElement)(mxVProp);
-                    mxElement.SetAttribute("PropValue1", (string.IsNullOrEmpty(txtFitToPagesWide.Text.ToString()) ? "0" : txtFitToPagesWide.Text.ToString()));
+                    mxElement.SetAttribute("PropValue1", (string.IsNullOrEmpty(txtFitToPagesWide.Text) ? "0" : txtFitToPagesWide.Text));
                 }
                 else
                 {
-                    mxElement = CurrPORT.OwnerDocument.CreateElement("Prop");
+                    mxElement = sheetNode.OwnerDocument.CreateElement("Prop");
                     mxElement.SetAttribute("PropType", "0");
                     mxElement.SetAttribute("PropName", "FitToPagesWide");
-                    mxElement.SetAttribute("PropValue1", (string.IsNullOrEmpty(txtFitToPagesWide.Text.ToString()) ? "0" : txtFitToPagesWide.Text.ToString()));
+                    mxElement.SetAttribute("PropValue1", (string.IsNullOrEmpty(txtFitToPagesWide.Text) ? "0" : txtFitToPagesWide.Text));
                     mxElement.SetAttribute("PropValue2", "");
                     mxElement.SetAttribute("DisplayValue", "");
-                    CurrPORT.AppendChild(mxElement);
+                    sheetNode.AppendChild(mxElement);
                 }
 
-                mxVProp = CurrPORT.SelectSingleNode("Prop[@PropName='FitToPagesTall']");
+                mxVProp = sheetNode.SelectSingleNode("Prop[@PropName='FitToPagesTall']");
                 if (mxVProp != null)
                 {
                     mxElement = (XmlElement)(mxVProp);
-                    mxElement.SetAttribute("PropValue1", string.IsNullOrEmpty(txtFitToPagesTall.Text.ToString()) ? "0" : txtFitToPagesTall.Text.ToString());
+                    mxElement.SetAttribute("PropValue1", string.IsNullOrEmpty(txtFitToPagesTall.Text) ? "0" : txtFitToPagesTall.Text);
                 }
                 else
                 {
-                    mxElement = CurrPORT.OwnerDocument.CreateElement("Prop");
+                    mxElement = sheetNode.OwnerDocument.CreateElement("Prop");
                     mxElement.SetAttribute("PropType", "0");
                     mxElement.SetAttribute("PropName", "FitToPagesTall");
-                    mxElement.SetAttribute("PropValue1", string.IsNullOrEmpty(txtFitToPagesTall.Text.ToString()) ? "0" : txtFitToPagesTall.Text.ToString());
+                    mxElement.SetAttribute("PropValue1", string.IsNullOrEmpty(txtFitToPagesTall.Text) ? "0" : txtFitToPagesTall.Text);
                     mxElement.SetAttribute("PropValue2", "");
                     mxElement.SetAttribute("DisplayValue", "");
-                    CurrPORT.AppendChild(mxElement);
+                    sheetNode.AppendChild(mxElement);
                 }
             }
         }
@@ -1006,7 +1006,7 @@ namespace ESPrinter3
             this.txtMarginB.Name = "txtMarginB";
             this.txtMarginB.Size = new System.Drawing.Size(52, 21);
             this.txtMarginB.TabIndex = 10;
-            this.txtMarginB.ValueChanged += new System.EventHandler(this.txtMarginT_ValueChanged);
+            this.txtMarginB.ValueChanged += new System.EventHandler(this.txtMargin_ValueChanged);
             // 
             // txtMarginT
             // 
@@ -1015,7 +1015,7 @@ namespace ESPrinter3
             this.txtMarginT.Name = "txtMarginT";
             this.txtMarginT.Size = new System.Drawing.Size(53, 21);
             this.txtMarginT.TabIndex = 9;
-            this.txtMarginT.ValueChanged += new System.EventHandler(this.txtMarginT_ValueChanged);
+            this.txtMarginT.ValueChanged += new System.EventHandler(this.txtMargin_ValueChanged);
             // 
             // txtMarginR
             // 
@@ -1024,7 +1024,7 @@ namespace ESPrinter3
             this.txtMarginR.Name = "txtMarginR";
             this.txtMarginR.Size = new System.Drawing.Size(54, 21);
             this.txtMarginR.TabIndex = 8;
-            this.txtMarginR.ValueChanged += new System.EventHandler(this.txtMarginT_ValueChanged);
+            this.txtMarginR.ValueChanged += new System.EventHandler(this.txtMargin_ValueChanged);
             // 
             // txtMarginL
             // 
@@ -1033,7 +1033,7 @@ namespace ESPrinter3
             this.txtMarginL.Name = "txtMarginL";
             this.txtMarginL.Size = new System.Drawing.Size(53, 21);
             this.txtMarginL.TabIndex = 7;
-            this.txtMarginL.ValueChanged += new System.EventHandler(this.txtMarginT_ValueChanged);
+            this.txtMarginL.ValueChanged += new System.EventHandler(this.txtMargin_ValueChanged);
             // 
             // label5
             // 
@@ -1097,7 +1097,7 @@ namespace ESPrinter3
             this.optVOrientation.Tag = "23705";
             this.optVOrientation.Text = "纵向";
             this.optVOrientation.UseVisualStyleBackColor = true;
-            this.optVOrientation.Click += new System.EventHandler(this.optVOrientation_Click);
+            this.optVOrientation.Click += new System.EventHandler(this.optOrientation_Click);
             // 
             // optHOrientation
             // 
@@ -1111,7 +1111,7 @@ namespace ESPrinter3
             this.optHOrientation.Tag = "23706";
             this.optHOrientation.Text = "横向";
             this.optHOrientation.UseVisualStyleBackColor = true;
-            this.optHOrientation.Click += new System.EventHandler(this.optVOrientation_Click);
+            this.optHOrientation.Click += new System.EventHandler(this.optOrientation_Click);
             // 
             // btnOk
             // 
