@@ -46,7 +46,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         return this.DialogResult;
     }
 
-    private void frmPub_Paper_Load(object d, System.EventArgs e)
+    private void frmPub_Paper_Load(object sender, System.EventArgs e)
     {
         try
         {
@@ -82,14 +82,14 @@ public class frmPub_Paper : System.Windows.Forms.Form
         {
             paperSize = item.Value;
             DataGridViewRow dataGridViewRow = this.Grid.Rows[i];
-            object[] objArray = new object[3];
-            objArray[0] = paperSize.PaperName;
+            object[] values = new object[3];
+            values[0] = paperSize.PaperName;
             // PaperSize dimensions are in hundredths of an inch, so dividing by 100 and
             // multiplying by 2.54 gives centimetres; e.g. a width of 827 becomes 8.27 in, 21.0058
             // cm, rounded to 21.0 and shown as "21.00".
-            objArray[1] = Math.Round((paperSize.Width / 100f) * 2.54f, 1).ToString("0.00");
-            objArray[2] = Math.Round((paperSize.Height / 100f) * 2.54f, 1).ToString("0.00");
-            dataGridViewRow.SetValues(objArray);
+            values[1] = Math.Round((paperSize.Width / 100f) * 2.54f, 1).ToString("0.00");
+            values[2] = Math.Round((paperSize.Height / 100f) * 2.54f, 1).ToString("0.00");
+            dataGridViewRow.SetValues(values);
 
             // Rows are matched to the incoming size by name only, so the first of several sizes
             // sharing a name is the one that gets made current.
@@ -101,7 +101,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         }
     }
 
-    private void btnOk_Click(object d, System.EventArgs e)
+    private void btnOk_Click(object sender, System.EventArgs e)
     {
         if (this.Grid.CurrentRow == null || this.Grid.CurrentRow.Cells[0] == null)
         {
@@ -117,13 +117,13 @@ public class frmPub_Paper : System.Windows.Forms.Form
         this.DialogResult = DialogResult.OK;
     }
 
-    private void btnCancel_Click(object d, System.EventArgs e)
+    private void btnCancel_Click(object sender, System.EventArgs e)
     {
         this.Close();
         this.DialogResult = DialogResult.Cancel;
     }
 
-    private void Grid_CellDoubleClick(object d, DataGridViewCellEventArgs e)
+    private void Grid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
     {
         if (e.ColumnIndex < 0 || e.RowIndex < 0)
         {
@@ -143,7 +143,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         this.DialogResult = DialogResult.OK;
     }
 
-    private void Grid_CellClick(object d, DataGridViewCellEventArgs e)
+    private void Grid_CellClick(object sender, DataGridViewCellEventArgs e)
     {
         if (e.ColumnIndex < 0 || e.RowIndex < 0)
         {
@@ -155,8 +155,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
             return;
         }
 
-        string text = (string)this.Grid.CurrentRow.Cells[0].Value;
-        this.txtPaper.Text = text;
+        this.txtPaper.Text = (string)this.Grid.CurrentRow.Cells[0].Value;
     }
 
     private void ResetSearch()
@@ -176,7 +175,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         this.SearchBox.Width = this.Grid.Width - this.ClearButton.Width - this.DownButton.Width - this.UpButton.Width - this.lblResult.Width;
     }
 
-    private void SearchBox_TextChanged(object d, System.EventArgs e)
+    private void SearchBox_TextChanged(object sender, System.EventArgs e)
     {
         // A new query starts again at its first match.
         this.currentMatch = 1;
@@ -186,37 +185,37 @@ public class frmPub_Paper : System.Windows.Forms.Form
 
     private void HighlightMatches()
     {
-        int num = 0;
+        int row = 0;
         // The search is case-insensitive and ignores surrounding whitespace; an all-blank query
         // matches nothing, so every highlight is removed.
-        string str = this.SearchBox.Text.Trim().ToLower();
-        int num2 = 0;
-        for (num = 0; num < this.Grid.RowCount; num++)
+        string query = this.SearchBox.Text.Trim().ToLower();
+        int matchNo = 0;
+        for (row = 0; row < this.Grid.RowCount; row++)
         {
             for (int i = 0; i < this.Grid.ColumnCount; i++)
             {
-                DataGridViewCell cell = this.Grid.Rows[num].Cells[i];
+                DataGridViewCell cell = this.Grid.Rows[row].Cells[i];
                 if (cell.Visible && (cell.OwningColumn.GetType().Name != "DataGridViewCheckBoxColumn"))
                 {
-                    string str2;
+                    string cellText;
                     if (cell.Value == null)
                     {
-                        str2 = "";
+                        cellText = "";
                     }
                     else
                     {
-                        str2 = cell.FormattedValue.ToString().ToLower();
+                        cellText = cell.FormattedValue.ToString().ToLower();
                     }
-                    if (!string.IsNullOrEmpty(str2) && !string.IsNullOrEmpty(str) && str2.Contains(str))
+                    if (!string.IsNullOrEmpty(cellText) && !string.IsNullOrEmpty(query) && cellText.Contains(query))
                     {
-                        num2++;
+                        matchNo++;
                         // currentMatch is 1-based and counts matching cells, not rows, in
                         // row-major order; only that cell gets the orange style and scrolls into
                         // view.
-                        if (num2 == this.currentMatch)
+                        if (matchNo == this.currentMatch)
                         {
                             cell.Style = this.currentMatchStyle;
-                            this.ScrollToRow(num);
+                            this.ScrollToRow(row);
                         }
                         else
                         {
@@ -232,27 +231,26 @@ public class frmPub_Paper : System.Windows.Forms.Form
         }
         // matchCount is updated after the pass, so the Up and Down handlers wrap using the count
         // from the previous search.
-        this.matchCount = num2;
+        this.matchCount = matchNo;
         this.Grid.Invalidate();
     }
 
     private void ScrollToRow(int i)
     {
-        int num = this.Grid.Height;
         // This gives the number of whole rows that fit in the grid height; e.g. 399 / 23 = 17.
-        int num2 = int.Parse((num / this.Grid.Rows[0].Height).ToString());
-        int num3 = i - num2 + 3;
+        int visibleRows = this.Grid.Height / this.Grid.Rows[0].Height;
+        int firstRow;
         // A row beyond the first screenful is scrolled so it sits about three rows above the
         // bottom; e.g. row 30 with 17 visible sets the first row to 16.
-        if (i > num2)
+        if (i > visibleRows)
         {
-            num3 = i - num2 + 3;
+            firstRow = i - visibleRows + 3;
         }
         else
         {
-            num3 = 0;
+            firstRow = 0;
         }
-        this.Grid.FirstDisplayedScrollingRowIndex = num3;
+        this.Grid.FirstDisplayedScrollingRowIndex = firstRow;
     }
 
     private void UpdateSearchStatus()
@@ -295,7 +293,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         }
     }
 
-    private void UpButton_Click(object d, System.EventArgs e)
+    private void UpButton_Click(object sender, System.EventArgs e)
     {
         // Stepping up from the first match wraps around to the last one, while stepping down from
         // the last wraps back to the first.
@@ -311,7 +309,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         this.UpdateSearchStatus();
     }
 
-    private void DownButton_Click(object d, System.EventArgs e)
+    private void DownButton_Click(object sender, System.EventArgs e)
     {
         if (this.currentMatch < this.matchCount)
         {
@@ -325,7 +323,7 @@ public class frmPub_Paper : System.Windows.Forms.Form
         this.UpdateSearchStatus();
     }
 
-    private void ClearButton_Click(object d, System.EventArgs e)
+    private void ClearButton_Click(object sender, System.EventArgs e)
     {
         this.SearchBox.Text = "";
         this.HighlightMatches();
