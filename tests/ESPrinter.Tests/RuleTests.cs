@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// The rules that the jobs rest on, each through KickOff on the sample report with one change.
+// The rules that what the control offers rests on, each through KickOff on the sample report with one change.
 public class RuleTests
 {
     const string Sheet1Standard = "<att><standard zero=\"0\" fontname=\"宋体\" fontsize=\"10\" height=\"20\" width=\"90\"/></att>";

@@ -9,8 +9,8 @@ using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 
-// One test a job of shared/jobs.md, through ctlPrinter as the host joins it.
-public class JobTests
+// One test for each thing the control offers a host, through ctlPrinter as the host joins it.
+public class ControlTests
 {
     [Fact]
     public void PreviewBuildsThePagesAndDrawsThem()
