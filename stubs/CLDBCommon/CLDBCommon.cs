@@ -73,7 +73,6 @@ namespace CLDBCommon
         string get_fieldsText(string name);
         string get_fieldsText(string name, string defaultValue);
         DateTime get_fieldsDate(int index);
-        DateTime get_fieldsDate(string name);
     }
 
     public interface IDBAccessor
@@ -340,7 +339,6 @@ namespace CLDBCommon
         public int get_fieldsInt(string name) { return get_fieldsInt(Index(name)); }
         public double get_fieldsDouble(string name) { return get_fieldsDouble(Index(name)); }
         public string get_fieldsText(string name) { return get_fieldsText(Index(name)); }
-        public DateTime get_fieldsDate(string name) { return get_fieldsDate(Index(name)); }
 
         public string get_fieldsText(string name, string defaultValue)
         {

@@ -85,11 +85,6 @@ class Host : IDisposable
         return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
     }
 
-    public static void Call(object o, string method)
-    {
-        o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
-    }
-
     public string Status
     {
         get { return Get<ToolStripStatusLabel>("ssrLabel1").Text; }
